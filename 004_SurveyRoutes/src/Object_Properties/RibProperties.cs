@@ -1,0 +1,77 @@
+namespace SurveyRoutes.Object_Properties
+{
+    using System;
+    using ERP.MineSoftShell.Common;
+
+    /// <summary>
+    /// Class <c>RibProperties</c> provide access to survey route properties of ribs.
+    /// </summary>
+    public static class RibProperties
+    {
+        /// <summary>
+        /// Get survey route painting specified rib.
+        /// </summary>
+        /// <param name="rib">Selected rib.</param>
+        /// <returns>Survey route node or null.</returns>
+        public static INode PaintingSurveyRoute(this IRib rib)
+        {
+            if (rib == null)
+            {
+                throw new ArgumentNullException("rib");
+            }
+
+            // The attached property caches the lookup result. A cached null also counts as
+            // present, so a segment without a route is not searched again until the property is
+            // removed.
+            if (rib.HasAttachedProperty("PaintingSurveyRoute"))
+            {
+                // The cached value is a SurveyRouteRib entry or null, and null gives a null route.
+                return (rib["PaintingSurveyRoute"] as SurveyRouteRib)?.SurveyRoute;
+            }
+            else
+            {
+                var surveyRoutes = SurveyRoutes.Services.SurveyRouteService.Default.Routes;
+                // The first route in service order that contains this segment wins. Its entry is
+                // cached, so later changes to the routes are not seen through the cache.
+                foreach (var surveyRoute in surveyRoutes)
+                {
+                    var surveyRouteRib = SurveyRouteProperties.Rib(surveyRoute, rib.Id);
+                    if (surveyRouteRib != null)
+                    {
+                        rib["PaintingSurveyRoute"] = surveyRouteRib;
+                        return surveyRouteRib.SurveyRoute;
+                    }
+                }
+
+                // The miss is cached as null so that repeated calls skip scanning every route.
+                rib["PaintingSurveyRoute"] = null;
+                return null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Links one airway segment (by RibId) to the survey route that contains it. HasColor records
+    /// whether that link carries a colour.
+    /// </summary>
+    public class SurveyRouteRib
+    {
+        public INode SurveyRoute
+        {
+            get;
+            set;
+        }
+
+        public Guid RibId
+        {
+            get;
+            set;
+        }
+
+        public bool HasColor 
+        { 
+            get; 
+            set; 
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using ERP.MineSoftShell.Common;
+
+namespace SurveyRoutes.Services.Display_Modes
+{
+    public abstract class DisplaySurveyRouteVisualizationMode : ISurveyRouteDisplayMode
+    {
+        public abstract Guid Id { get; }
+        public abstract Guid ExclusiveTokenId { get; }
+        public abstract string DisplayName { get; }
+        public abstract string Description { get; }
+        /// <summary>
+        /// The category label follows the interface language.
+        /// </summary>
+        public string CategoryName => IoC.LanguageIsEnglish ? "Tree Visualization" : "Визуализация дерева";
+    }
+}
