@@ -117,8 +117,9 @@ namespace Utilities
 
         /// <summary>
         /// Получение IP
+        /// The ERP_CHECK_IP_ADDRESS environment variable, when set, replaces CheckIpAddress.
         /// </summary>
-        public string GetIp() => _httpClient.GetStringAsync(CheckIpAddress).Result.Trim('"');
+        public string GetIp() => _httpClient.GetStringAsync(Environment.GetEnvironmentVariable("ERP_CHECK_IP_ADDRESS") ?? CheckIpAddress).Result.Trim('"');
 
         /// <summary>
         /// Синхронный POST

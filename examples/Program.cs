@@ -1,0 +1,22 @@
+using System;
+
+namespace Examples
+{
+    // Runs one example: dotnet run --project examples -- <name> [args]
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                case "licensing":
+                    return LicensingExample.Run(args);
+                case "http":
+                    return HttpExample.Run(args);
+                default:
+                    Console.Error.WriteLine("usage: <licensing KEY | http URL>");
+                    return 2;
+            }
+        }
+    }
+}
