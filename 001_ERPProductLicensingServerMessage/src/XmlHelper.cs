@@ -6,7 +6,7 @@ namespace ERP.ProductLicensingServer.Messages {
     /// <summary>
     /// Описывает набор вспомогательных методов, которые можно общим образом использовать при работе с XML.
     /// </summary>
-    internal static class XmlHelper {
+    public static class XmlHelper {
         #region Методы
 
         /// <summary>

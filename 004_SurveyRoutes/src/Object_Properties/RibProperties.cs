@@ -50,11 +50,16 @@ namespace SurveyRoutes.Object_Properties
         }
     }
 
+    public interface ISurveyRouteRib
+    {
+        bool HasColor { get; }
+    }
+
     /// <summary>
     /// Links one airway segment (by RibId) to the survey route that contains it. HasColor records
     /// whether that link carries a colour.
     /// </summary>
-    public class SurveyRouteRib
+    public class SurveyRouteRib : ISurveyRouteRib
     {
         public INode SurveyRoute
         {

@@ -1,4 +1,4 @@
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using System;
 using SurveyRoutes.Scene.Templates.Node;
 using System.Linq;

@@ -25,11 +25,11 @@ namespace SurveyRoutes.Search
         /// </summary>
         public IList<ITextSearchable> Search()
         {
-            // Only route nodes (item code 9674) are read; copies are not. ToDictionary throws on a
-            // duplicate key, so two routes sharing an airway would make this fail.
+            // Only route nodes (item code 9674) are read; copies are not. An airway linked to
+            // several routes is kept once (Distinct), so the keys stay unique.
             var surveyRouteRibIds = IoC.Scene.Nodes(9674)
                 .SelectMany(p => SurveyRouteProperties.Ribs(p))
-                .Select(r => r.RibId).ToDictionary(id => id, id => id);
+                .Select(r => r.RibId).Distinct().ToDictionary(id => id, id => id);
 
             // Only living branches are searched, so other airway states are never reported.
             return IoC.Scene.Ribs(RibBranchTypes.Living)

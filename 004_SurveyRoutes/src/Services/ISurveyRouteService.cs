@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using SurveyRoutes.Services.Templates;
 
 namespace SurveyRoutes.Services

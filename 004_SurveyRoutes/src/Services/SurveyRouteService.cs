@@ -4,12 +4,14 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using ERP.AirflowProperties;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
+using ERP.ProductLicensingServer.Messages;
 using Ninject;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.Options;
 using SurveyRoutes.Services.Display_Modes;
 using SurveyRoutes.Services.Templates;
+using RibProperties = ERP.AirflowProperties.RibProperties;
 
 namespace SurveyRoutes.Services
 {

@@ -1,5 +1,5 @@
 using System;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 
 namespace SurveyRoutes.Services.Indicators
 {

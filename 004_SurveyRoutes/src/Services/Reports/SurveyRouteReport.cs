@@ -3,7 +3,7 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using System.Collections.Generic;
 using System.Linq;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using System.Diagnostics;
 using System;
 using System.IO;
@@ -54,9 +54,9 @@ namespace SurveyRoutes.Services.Reports
 					return;
 				}
 
-				// On .NET Framework, ProcessStartInfo uses the shell by default, so the .docx
+				// The shell is asked for explicitly (on .NET it is off by default), so the .docx
 				// opens in the application associated with that extension.
-				var process = new Process { StartInfo = new ProcessStartInfo(exportPath) };
+				var process = new Process { StartInfo = new ProcessStartInfo(exportPath) { UseShellExecute = true } };
 				process.Start();
 			}
 			catch (Exception ex)
@@ -101,8 +101,6 @@ namespace SurveyRoutes.Services.Reports
 
 				mainDocumentPart.Document.Append(docBody);
 				mainDocumentPart.Document.Save();
-
-				wordDoc.Close();
 			}
 		}
 

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Media;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 
 namespace SurveyRoutes.Services.Templates
 {

@@ -29,6 +29,15 @@ namespace SurveyRoutes.UI.Coordinates
             NodeYTextBox = NodeYTxtBox.NumericTextBox;
         }
 
+        /// <summary>
+        /// A view model is built for the node shown, so the boxes' X, Y and Z go through it.
+        /// </summary>
+        public override void Initialize(IVisualObject visualObject)
+        {
+            base.Initialize(visualObject);
+            DataContext = visualObject is INode node ? new SurveyRouteCoordinatesPropsVM(node, this) : null;
+        }
+
         public override bool IsApplicable(IVisualObject visualObject)
         {
             // Only nodes with item code 9674 or 9675 get this tab.
@@ -36,21 +45,22 @@ namespace SurveyRoutes.UI.Coordinates
         }
 
         /// <summary>
-        /// Each box saves when it loses focus, so a typed value is applied on leaving the box.
+        /// Each box hands its value to the view model when it loses focus, so a typed value is
+        /// applied on leaving the box.
         /// </summary>
         private void NodeZTxtBoxOnLostFocus(object sender, RoutedEventArgs e)
         {
-            Save();
+            NodeZTxtBox.ReadSelectedValueFromText();
         }
 
         private void NodeXTxtBoxOnLostFocus(object sender, RoutedEventArgs e)
         {
-            Save();
+            NodeXTxtBox.ReadSelectedValueFromText();
         }
 
         private void NodeYTxtBoxOnLostFocus(object sender, RoutedEventArgs e)
         {
-            Save();
+            NodeYTxtBox.ReadSelectedValueFromText();
         }
     }
 }

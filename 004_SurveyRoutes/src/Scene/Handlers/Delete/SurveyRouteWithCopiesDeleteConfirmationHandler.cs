@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
-using IoC = ERP.GarsaVoShell.Common.IoC;
+using IoC = ERP.MineSoftShell.Common.IoC;
 
 namespace SurveyRoutes.Scene.Handlers.Delete
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.UI.Properties;
 

@@ -1,4 +1,4 @@
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.Scene.Display_Modes.Ribs;
 

@@ -1,5 +1,5 @@
 using System.Windows.Media;
-using ERP.GarsaVoShell.Common;
+using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.Scene.Display_Modes.Ribs;
 
