@@ -1,0 +1,82 @@
+using ERP.MineSoftShell.Common;
+using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Search;
+using SurveyRoutes.Services;
+using SurveyRoutes.Services.Handlers;
+using SurveyRoutes.Survey_Routes.Display_Modes;
+using Xunit;
+
+namespace Tests.SurveyRoutes
+{
+    // S4 path description, S6 display modes saved with the scheme, S9 search.
+    [Collection("SurveyRoutes")]
+    public class ServiceTests : SurveyRouteTestBase
+    {
+        [Fact]
+        public void PathDescriptionFollowsTheAirflowAndListsUnreachedAirwaysLast()
+        {
+            var surface = End(0, 0);
+            surface.HasAtmosphere = true;
+            var n1 = End(10, 0);
+            var n2 = End(20, 0);
+            var n5 = End(60, 0);
+            var n6 = End(70, 0);
+            var n9 = End(40, 20);
+            var route = Route();
+            foreach (var rib in new[]
+            {
+                Airway(surface, n1, "A", 10),
+                Airway(n1, n2, "B", 6),
+                Airway(n1, End(10, 10), "C", 4),
+                Airway(End(30, 0), n2, "E", -6), // drawn against the airflow
+                Airway(n2, End(20, -10), "Z", 0), // no airflow: never followed
+                Airway(n9, End(50, 20), "G", 2), // starts where air comes in from off the route
+                Airway(n5, n6, "F", 1), // nothing leads here
+                Airway(n6, End(80, 0), " ", 1), // unreached and unnamed: left out
+            })
+            {
+                route.AddRib(rib);
+            }
+            Airway(End(40, 10), n9, "Intake", 2);
+
+            // longest path first, each name once, then the unreached ones sorted
+            Assert.Equal("A, B, E, C, G, F, Z", SurveyRouteService.Default.GenerateOrderedPathsDescription(route));
+        }
+
+        [Fact]
+        public void EnabledDisplayModesAreSavedWithTheSchemeAndReadBack()
+        {
+            IoC.Default.Bind<ILoadHandler>().To<SurveyRouteLoadHandler>().InSingletonScope();
+            IoC.Default.Bind<ISaveHandler>().To<SurveyRouteSaveHandler>();
+            var service = SurveyRouteService.Default;
+            var scheme = new DataProvider();
+
+            service.EnabledDisplayMode(DisplaySurveyRouteHorizontalRibLengthMode.IdValue);
+            service.EnabledDisplayMode(DisplaySurveyRouteColorMode.IdValue);
+            IoC.Scene.Save(scheme);
+            service.DisableDisplayMode(DisplaySurveyRouteHorizontalRibLengthMode.IdValue);
+            service.EnabledDisplayMode(DisplaySurveyRouteVerticalRibLengthMode.IdValue);
+
+            IoC.Scene.Load(scheme, false);
+            Assert.True(service.HasDisplayModeEnabled(DisplaySurveyRouteHorizontalRibLengthMode.IdValue));
+            Assert.True(service.HasDisplayModeEnabled(DisplaySurveyRouteColorMode.IdValue));
+            Assert.False(service.HasDisplayModeEnabled(DisplaySurveyRouteVerticalRibLengthMode.IdValue));
+        }
+
+        [Fact]
+        public void SearchFindsLivingAirwaysThatNoRouteLists()
+        {
+            var first = Route();
+            var second = Route();
+            var shared = Airway();
+            var own = Airway();
+            var free = Airway();
+            Airway().BranchType = RibBranchTypes.Liquidated;
+            first.AddRib(shared);
+            first.AddRib(own);
+            second.AddRib(shared, false);
+
+            Assert.Equal(new ITextSearchable[] { free }, new RibsWithoutSurveyRouteSearch().Search());
+        }
+    }
+}
