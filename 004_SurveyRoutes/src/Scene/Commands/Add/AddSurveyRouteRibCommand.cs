@@ -74,10 +74,10 @@ namespace SurveyRoutes.Scene.Commands.Add
 			
 			if (UseColor)
 			{
-				// The route currently painting this rib is remembered so that undo can give the
-				// colour back to it.
+				// The route currently painting this rib in colour is remembered so that undo can
+				// give the colour back to it; a route linking it as an outline keeps its link.
 				var surveyRoutePainting = RibProperties.PaintingSurveyRoute(_rib);
-				if (surveyRoutePainting != null)
+				if (surveyRoutePainting != null && SurveyRouteProperties.Rib(surveyRoutePainting, _rib.Id)?.HasColor == true)
 				{
 					_previousPainting = surveyRoutePainting;
 				}
