@@ -1,12 +1,15 @@
+using System.Linq;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Algorithms;
 using SurveyRoutes.Scene.Commands.Add;
 using SurveyRoutes.Scene.Commands.Remove;
+using SurveyRoutes.Shell_Commands;
 using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S7: attach and detach commands with undo.
+    // S7: attach, detach and copy commands with undo, the shell commands and the airway selection algorithm.
     [Collection("SurveyRoutes")]
     public class CommandTests : SurveyRouteTestBase
     {
@@ -97,6 +100,111 @@ namespace Tests.SurveyRoutes
             Assert.Equal(0, attach.AttachedRibsCount + detach.DetachedRibsCount);
             Assert.Single(route.Ribs());
             Assert.Empty(IoC.UndoStack.Commands);
+        }
+
+        [Fact]
+        public void UndoOfACopysCreationTakesTheCopyOutOfTheScene()
+        {
+            var route = Route();
+            var copy = Copy(route);
+
+            // the shell command adds the copy to the scene, then registers the command as executed
+            var command = new AddSurveyRouteCopyCommand(copy);
+            command.Register();
+            Assert.Same(command, Assert.Single(IoC.UndoStack.Commands));
+
+            Assert.True(IoC.UndoStack.Undo());
+            Assert.False(IoC.Scene.Contains(copy));
+            Assert.Empty(route.Copies());
+        }
+
+        [Fact]
+        public void SelectRouteAirwaysRunsTheAlgorithmOnTheLastSelectedRoutesMain()
+        {
+            var route = Route();
+            var copy = Copy(route);
+            var painted = Airway((0, 0, 0), (10, 0, 0));
+            var outlined = Airway((0, 50, 0), (10, 50, 0));
+            var free = Airway((0, 100, 0), (10, 100, 0));
+            route.AddRib(painted);
+            route.AddRib(outlined, false);
+            var command = new SelectSurveyRouteRibsShellCommand();
+            var sameRule = new ShellCommandBase[] { command, new RemoveSurveyRouteShellCommand(), new CreateSurveyRouteCopyShellCommand() };
+
+            IoC.Scene.AddSelectedObject(copy, free);
+            Assert.All(sameRule, c => Assert.False(c.CanExecute(null))); // an airway was selected last
+            IoC.Scene.RemoveSelectedObject(free);
+            Assert.All(sameRule, c => Assert.True(c.CanExecute(null)));
+
+            command.Execute(null);
+            var algorithm = Assert.IsType<SelectSurveyRouteRibsAlgorithm>(IoC.Algorithm.Current);
+            Assert.Same(route, algorithm.SurveyRoute);
+            Assert.True(painted.IsHighlighted && outlined.IsHighlighted);
+            Assert.False(free.IsHighlighted);
+            Assert.Same(command, IoC.Shell.LastRepeatableCommand);
+            Assert.True(algorithm.UseSurveyRouteColor);
+            IoC.Navigator.ShiftIsPressed = true;
+            Assert.False(algorithm.UseSurveyRouteColor);
+
+            algorithm.OnMouseMove(new AlgorithmMouseEventArgs(5, 1, false));
+            Assert.True(painted.IsSelected);
+            algorithm.OnMouseMove(new AlgorithmMouseEventArgs(5, 101, false));
+            Assert.False(painted.IsSelected);
+            Assert.True(free.IsSelected);
+
+            algorithm.Finish(); // the hovered airway and the route's airways lose their marks
+            Assert.False(free.IsSelected || painted.IsHighlighted || outlined.IsHighlighted);
+            Assert.Null(IoC.Algorithm.Current);
+        }
+
+        [Fact]
+        public void UndoWhileSelectingARoutesAirwaysGivesBackTheirHighlight()
+        {
+            var route = Route();
+            var attached = Airway();
+            var detached = Airway();
+            route.AddRib(detached);
+            IoC.Algorithm.Current = new SelectSurveyRouteRibsAlgorithm(route);
+
+            // what a click does: a free airway is highlighted and attached, an attached one loses both
+            attached.IsHighlighted = true;
+            new AddSurveyRouteRibCommand(route, attached).Execute().Register();
+            detached.IsHighlighted = false;
+            new RemoveSurveyRouteRibCommand(route, detached.Id).Execute().Register();
+
+            IoC.UndoStack.Undo();
+            IoC.UndoStack.Undo();
+            Assert.True(detached.IsHighlighted);
+            Assert.False(attached.IsHighlighted);
+            Assert.Equal(detached.Id, Assert.Single(route.Ribs()).RibId);
+        }
+
+        [Fact]
+        public void AddAirwaysToRoutePicksARouteNodeAndAttachesTheAirwaysSelectedBefore()
+        {
+            var route = Route();
+            var copy = Copy(route);
+            copy.X = 105;
+            copy.Y = 100;
+            var other = new Node(1) { X = 100, Y = 100 }; // nearer the click, but not a route
+            IoC.Scene.AddVisualObject(other);
+            var first = Airway((0, 0, 0), (10, 0, 0));
+            var second = Airway((0, 50, 0), (10, 50, 0));
+            var command = new SelectSurveyRouteForRibsShellCommand();
+
+            IoC.Scene.AddSelectedObject(copy);
+            Assert.False(command.CanExecute(null));
+            IoC.Scene.AddSelectedObject(first, second);
+            Assert.True(command.CanExecute(null));
+
+            command.Execute(null);
+            IoC.Scene.ClearSelection(); // picking the route changes the selection
+            Assert.IsType<SelectNodeAlgorithm>(IoC.Algorithm.Current).OnMouseDown(new AlgorithmMouseEventArgs(100, 100, true));
+            Assert.Equal(new[] { (first.Id, true), (second.Id, true) }, route.Ribs().Select(l => (l.RibId, l.HasColor)));
+            Assert.Single(IoC.UndoStack.Commands);
+
+            Assert.True(IoC.UndoStack.Undo());
+            Assert.Empty(route.Ribs());
         }
     }
 }

@@ -75,6 +75,29 @@ namespace Tests.SurveyRoutes
         }
 
         [Fact]
+        public void DeletingARouteCopyRemovesItsMarksAndRestoreBringsThemBack()
+        {
+            var route = Route();
+            var copy = Copy(route);
+            var rib = Airway();
+            var first = new NodeRefMark(copy, rib.Segments[0], 2);
+            var second = new NodeRefMark(copy, rib.Segments[0], 8);
+            IoC.Scene.AddVisualObject(first);
+            IoC.Scene.AddVisualObject(second);
+
+            var handler = new SurveyRouteOrCopyDeleteHandler();
+            Assert.True(handler.IsApplicable(route) && handler.IsApplicable(copy));
+            Assert.False(handler.IsApplicable(new Node(1)) || handler.IsApplicable(rib));
+            Assert.True(handler.Delete(copy));
+            IoC.Scene.RemoveVisualObject(copy);
+            Assert.Empty(copy.RefMarks);
+
+            IoC.Scene.AddVisualObject(copy);
+            handler.Restore();
+            Assert.Equal(new INodeRefMark[] { first, second }, copy.RefMarks);
+        }
+
+        [Fact]
         public void SplitGivesTheNewAirwayTheOldOnesLinks()
         {
             var first = Route();

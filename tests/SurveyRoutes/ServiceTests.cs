@@ -1,14 +1,21 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.Search;
 using SurveyRoutes.Services;
 using SurveyRoutes.Services.Handlers;
+using SurveyRoutes.Services.Reports;
 using SurveyRoutes.Survey_Routes.Display_Modes;
 using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S4 path description, S6 display modes saved with the scheme, S9 search.
+    // S4 path description, S5 Word report, S6 display modes saved with the scheme, S9 search.
     [Collection("SurveyRoutes")]
     public class ServiceTests : SurveyRouteTestBase
     {
@@ -41,6 +48,39 @@ namespace Tests.SurveyRoutes
 
             // longest path first, each name once, then the unreached ones sorted
             Assert.Equal("A, B, E, C, G, F, Z", SurveyRouteService.Default.GenerateOrderedPathsDescription(route));
+        }
+
+        [Fact]
+        public void ReportWritesTheRoutesNumberNameAndIndicatorsInARowUnderTheHeader()
+        {
+            var route = Route();
+            route.SetNumber("7");
+            route.SetName("North");
+            route.AddRib(Airway(End(0, 0), End(1500, 0), "Drift", 5));
+            var path = Path.Combine(Path.GetTempPath(), $"SurveyRoutes.{Guid.NewGuid():N}.docx");
+
+            // GenerateAndDownload asks for the path in a WPF save dialog; the document is built here
+            try
+            {
+                typeof(SurveyRouteReport).GetMethod("PopulateReport", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { path, SurveyRouteService.Default.Routes.ToList() });
+                using (var document = WordprocessingDocument.Open(path, false))
+                {
+                    var body = document.MainDocumentPart.Document.Body;
+                    Assert.EndsWith("Количество маршрутов - 1", body.Elements<Paragraph>().First().InnerText);
+                    var rows = body.Elements<Table>().Single().Elements<TableRow>().ToList();
+                    Assert.Equal(2, rows.Count);
+                    var cells = rows[1].Elements<TableCell>().Select(c => c.Elements<Paragraph>().Select(p => p.InnerText).ToArray()).ToArray();
+                    Assert.Equal(new[] { "7" }, cells[0]);
+                    // 1500 m level: 1500 / 0.9 s is 27.8 min
+                    Assert.Equal(new[] { "(North)", "Drift", "Время профилактического обхода по маршруту – 28 мин.",
+                        $"Протяжённость маршрута – {1.5} км." }, cells[1]);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]
