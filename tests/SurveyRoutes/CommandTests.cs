@@ -44,17 +44,21 @@ namespace Tests.SurveyRoutes
         }
 
         [Fact]
-        public void UndoOfAttachLeavesAnotherRoutesOutlineLinkUncoloured()
+        public void UndoOfAttachGivesTheColourBackToItsPainterAndLeavesAnOutlineLinkUncoloured()
         {
             var route = Route();
+            var painter = Route();
             var outliner = Route();
             var rib = Airway();
-            outliner.AddRib(rib, false);
+            painter.AddRib(rib);
+            outliner.AddRib(rib, false); // the last link, though only an outline
             IoC.Scene.AddSelectedObject(rib);
 
             var command = new AddRibsToSurveyRouteCommand(route);
             command.Execute();
+            Assert.False(painter.Rib(rib.Id).HasColor);
             command.Undo();
+            Assert.True(painter.Rib(rib.Id).HasColor);
             Assert.False(outliner.Rib(rib.Id).HasColor);
         }
 

@@ -1,6 +1,7 @@
 namespace SurveyRoutes.Scene.Commands.Add
 {
 	using System;
+	using System.Linq;
 	using ERP.MineSoftShell.Common;
 	using SurveyRoutes.Object_Properties;
 	using SurveyRoutes.Scene.Algorithms;
@@ -76,8 +77,8 @@ namespace SurveyRoutes.Scene.Commands.Add
 			{
 				// The route currently painting this rib in colour is remembered so that undo can
 				// give the colour back to it; a route linking it as an outline keeps its link.
-				var surveyRoutePainting = RibProperties.PaintingSurveyRoute(_rib);
-				if (surveyRoutePainting != null && SurveyRouteProperties.Rib(surveyRoutePainting, _rib.Id)?.HasColor == true)
+				var surveyRoutePainting = Services.SurveyRouteService.Default.Routes.FirstOrDefault(r => SurveyRouteProperties.Rib(r, _rib.Id)?.HasColor == true);
+				if (surveyRoutePainting != null)
 				{
 					_previousPainting = surveyRoutePainting;
 				}
