@@ -29,13 +29,6 @@ namespace ERP.MineSoftShell.Common
 
         public bool IsCancelled { get; private set; }
 
-        /// <summary>
-        /// Where the mouse last was, in plan coordinates.
-        /// </summary>
-        public double MouseX { get; private set; }
-
-        public double MouseY { get; private set; }
-
         public event EventHandler FinishedOrCancelled;
 
         public virtual void Start()
@@ -47,14 +40,10 @@ namespace ERP.MineSoftShell.Common
 
         public virtual void OnMouseMove(AlgorithmMouseEventArgs e)
         {
-            MouseX = e.X;
-            MouseY = e.Y;
         }
 
         public virtual void OnMouseDown(AlgorithmMouseEventArgs e)
         {
-            MouseX = e.X;
-            MouseY = e.Y;
         }
 
         /// <summary>

@@ -24,8 +24,6 @@ namespace ERP.MineSoftShell.Common
     {
         private readonly Dictionary<string, string> _documents = new Dictionary<string, string>();
 
-        public IEnumerable<string> DocumentNames => _documents.Keys;
-
         public string ReadDocument(string name)
         {
             return _documents.TryGetValue(name, out var content) ? content : null;

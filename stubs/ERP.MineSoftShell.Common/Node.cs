@@ -79,11 +79,6 @@ namespace ERP.MineSoftShell.Common
         /// </summary>
         public bool NeedRendering { get; private set; } = true;
 
-        /// <summary>
-        /// How many times the node was rendered.
-        /// </summary>
-        public int RenderCount { get; private set; }
-
         public void NotifyNeedRendering()
         {
             NeedRendering = true;
@@ -96,7 +91,6 @@ namespace ERP.MineSoftShell.Common
 
         public void Render(bool immediately)
         {
-            RenderCount++;
             NeedRendering = false;
         }
 

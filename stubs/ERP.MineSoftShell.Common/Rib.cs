@@ -62,19 +62,16 @@ namespace ERP.MineSoftShell.Common
 
         public bool HasInnerNodeSelected => _innerNodes.Any(n => n.IsSelected);
 
-        /// <summary>
-        /// How many times the airway was rendered.
-        /// </summary>
-        public int RenderCount { get; private set; }
-
         public void Render()
         {
             Render(false);
         }
 
+        /// <summary>
+        /// Nothing is drawn here: the airway's pens are read by the host's renderer.
+        /// </summary>
         public void Render(bool immediately)
         {
-            RenderCount++;
         }
 
         /// <summary>
@@ -148,8 +145,6 @@ namespace ERP.MineSoftShell.Common
 
     public class RibSegment : IRibSegment
     {
-        private readonly List<INodeRefMark> _nodeRefMarks = new List<INodeRefMark>();
-
         public RibSegment(IRib rib, IRibNode fromNode, IRibNode toNode)
         {
             Rib = rib;
@@ -174,15 +169,8 @@ namespace ERP.MineSoftShell.Common
             }
         }
 
-        /// <summary>
-        /// The marks placed on this segment and still on it.
-        /// </summary>
-        public IEnumerable<INodeRefMark> NodeRefMarks => _nodeRefMarks.Where(m => m.RibSegment == this).ToList();
-
         public void AddNodeRefMark(INodeRefMark refMark)
         {
-            if (!_nodeRefMarks.Contains(refMark))
-                _nodeRefMarks.Add(refMark);
             refMark.RibSegment = this;
             refMark.RecalculateLocation();
         }
