@@ -4,16 +4,15 @@ using SurveyRoutes;
 
 namespace Examples
 {
-    // 004 (S1): the host's start of the module on the host stand-in: construct, load into the kernel, check the licence.
+    // 004 (S1): the host's start of the module on the host stand-in: the licence check, then load and initialize.
     public static class ModuleExample
     {
         public static int Run(string[] args)
         {
             var module = new SurveyRoutesModule();
-            IoC.Default.Load(module);
             Console.WriteLine($"module {module.Id}: {module.DisplayName}");
-            // The host initializes only a licensed module; the licence server stand-in refuses, so this stops here.
-            Console.WriteLine(ModuleLoader.IsLicensed(module) ? "licence: granted" : "licence: refused by the licence server; module not initialized");
+            // The licence server stand-in refuses, so the host neither loads nor initializes the module.
+            Console.WriteLine(ModuleLoader.Start(module) ? "licence: granted; module loaded and initialized" : "licence: refused by the licence server; module not loaded");
             return 0;
         }
     }

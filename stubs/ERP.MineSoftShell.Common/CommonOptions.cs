@@ -51,8 +51,7 @@ namespace ERP.MineSoftShell.Common
 
     public enum AddRibModes
     {
-        ByMouse,
-        ByCoordinates
+        ByMouse
     }
 
     public class RibOptions : CommonOptions

@@ -119,8 +119,7 @@ namespace ERP.MineSoftShell.Common
         }
 
         /// <summary>
-        /// The value with the quantity's digits (invariant culture), and its unit when withUnit; a
-        /// null value gives an empty string.
+        /// The value with the quantity's digits (invariant culture); a null value gives an empty string.
         /// </summary>
         public static string UnitDisplayValueStr(Guid quantityId, double? value, bool round, bool withUnit = false)
         {
@@ -130,7 +129,7 @@ namespace ERP.MineSoftShell.Common
             var text = round
                 ? displayValue.Value.ToString("F" + DigitsAfterComma(quantityId), CultureInfo.InvariantCulture)
                 : displayValue.Value.ToString(CultureInfo.InvariantCulture);
-            return withUnit ? text + " " + UnitStr(quantityId) : text;
+            return text;
         }
 
         #endregion

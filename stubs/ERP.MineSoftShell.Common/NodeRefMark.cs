@@ -56,8 +56,6 @@ namespace ERP.MineSoftShell.Common
 
     public class Layer
     {
-        public string Name { get; set; }
-
         public bool IsVisibleOnSchema { get; set; } = true;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the host shell's services reached through IoC (another program), for this project's code to run.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -8,12 +7,10 @@ using System.Windows.Input;
 namespace ERP.MineSoftShell.Common
 {
     /// <summary>
-    /// Answers every question with DefaultAnswer and keeps the messages shown.
+    /// Answers every question with DefaultAnswer; warnings and errors go nowhere.
     /// </summary>
     public class ShellMessageBox
     {
-        private readonly List<string> _messages = new List<string>();
-
         // Kept as an int: a field of the WPF enum would stop this class loading where WPF is absent.
         private int _defaultAnswer = (int)MessageBoxResult.Yes;
 
@@ -23,37 +20,27 @@ namespace ERP.MineSoftShell.Common
             set => _defaultAnswer = (int)value;
         }
 
-        public IReadOnlyList<string> Messages => _messages.AsReadOnly();
-
         public MessageBoxResult ShowAskMessage(string message, bool withCancel = false)
         {
-            _messages.Add(message);
             return DefaultAnswer;
         }
 
         public void ShowWarning(string message)
         {
-            _messages.Add(message);
         }
 
         public void ShowError(string message)
         {
-            _messages.Add(message);
         }
     }
 
     /// <summary>
-    /// Keeps the notifications shown, as "title: text".
+    /// Shows no notification.
     /// </summary>
     public class NotificationService
     {
-        private readonly List<string> _notifications = new List<string>();
-
-        public IReadOnlyList<string> Notifications => _notifications.AsReadOnly();
-
         public void Notify(string title, string text)
         {
-            _notifications.Add(title + ": " + text);
         }
     }
 

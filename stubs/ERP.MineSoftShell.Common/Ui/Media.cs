@@ -25,6 +25,17 @@ namespace ERP.MineSoftShell.Common
         }
     }
 
+    public static class DrawingContextExtensions
+    {
+        /// <summary>
+        /// The host's ellipse with its own argument names: a fill brush and a pen, either may be null.
+        /// </summary>
+        public static void DrawEllipse(this DrawingContext dc, Brush fillBrush, Pen penBrush, Point center, double radiusX, double radiusY)
+        {
+            dc.DrawEllipse(fillBrush, penBrush, center, radiusX, radiusY);
+        }
+    }
+
     public static class ColorExtensions
     {
         public static Color FromArgb(int argb)

@@ -21,6 +21,9 @@ namespace ERP.MineSoftShell.Common
         public SmartNumericTextBox()
         {
             NumericTextBox = new TextBox();
+            // The typed text becomes SelectedValue (and goes through its binding) before the box's own
+            // LostFocus handlers run.
+            NumericTextBox.LostFocus += (sender, e) => ReadSelectedValueFromText();
             Content = NumericTextBox;
         }
 

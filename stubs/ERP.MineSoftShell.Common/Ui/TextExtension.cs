@@ -6,15 +6,11 @@ using System.Windows.Markup;
 namespace ERP.MineSoftShell.Common
 {
     /// <summary>
-    /// XAML text in the current language: {common:Text 6fafff0c-...} or {common:Text Id=6fafff0c-...}.
+    /// XAML text in the current language: {common:Text 6fafff0c-...}.
     /// </summary>
     [MarkupExtensionReturnType(typeof(string))]
     public class TextExtension : MarkupExtension
     {
-        public TextExtension()
-        {
-        }
-
         public TextExtension(string id)
         {
             Id = Guid.Parse(id);

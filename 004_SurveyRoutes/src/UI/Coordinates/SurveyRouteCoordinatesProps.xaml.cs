@@ -45,22 +45,21 @@ namespace SurveyRoutes.UI.Coordinates
         }
 
         /// <summary>
-        /// Each box hands its value to the view model when it loses focus, so a typed value is
-        /// applied on leaving the box.
+        /// Each box saves when it loses focus, so a typed value is applied on leaving the box.
         /// </summary>
         private void NodeZTxtBoxOnLostFocus(object sender, RoutedEventArgs e)
         {
-            NodeZTxtBox.ReadSelectedValueFromText();
+            Save();
         }
 
         private void NodeXTxtBoxOnLostFocus(object sender, RoutedEventArgs e)
         {
-            NodeXTxtBox.ReadSelectedValueFromText();
+            Save();
         }
 
         private void NodeYTxtBoxOnLostFocus(object sender, RoutedEventArgs e)
         {
-            NodeYTxtBox.ReadSelectedValueFromText();
+            Save();
         }
     }
 }

@@ -187,8 +187,8 @@ namespace SurveyRoutes.Scene.Templates.Node
                     for (int i = 0; i < borderCount; i++)
                     {
                         dc.DrawEllipse(
-                            brush:null,
-                            pen: pen,
+                            fillBrush:null,
+                            penBrush: pen,
                             center: _zeroPoint,
                             radiusX: newRad,
                             radiusY: newRad
@@ -199,8 +199,8 @@ namespace SurveyRoutes.Scene.Templates.Node
                     }
                     //закраска фона
                     dc.DrawEllipse(
-                        brush: RenderCache.SolidColorBrush(bgColor, opacity),
-                        pen: null,
+                        fillBrush: RenderCache.SolidColorBrush(bgColor, opacity),
+                        penBrush: null,
                         center: _zeroPoint,
                         radiusX: newRad + 4-1,
                         radiusY: newRad + 4-1
