@@ -126,10 +126,9 @@ namespace ERP.MineSoftShell.Common
             var displayValue = UnitDisplayValue(quantityId, value, round);
             if (displayValue == null)
                 return string.Empty;
-            var text = round
+            return round
                 ? displayValue.Value.ToString("F" + DigitsAfterComma(quantityId), CultureInfo.InvariantCulture)
                 : displayValue.Value.ToString(CultureInfo.InvariantCulture);
-            return text;
         }
 
         #endregion
