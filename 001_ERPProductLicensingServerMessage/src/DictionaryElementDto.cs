@@ -47,7 +47,7 @@ namespace ERP.ProductLicensingServer.Messages {
                 // Text content is unescaped, while nested element markup is kept whole as raw
                 // outer XML.
                 if (reader.NodeType != XmlNodeType.Element) {
-                    Value = DecodeFromXml(reader.ReadContentAsString());
+                    Value = reader.ReadContentAsString();
                 }
                 else {
                     Value = reader.ReadOuterXml();

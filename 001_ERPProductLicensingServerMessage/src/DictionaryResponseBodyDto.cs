@@ -114,8 +114,9 @@ namespace ERP.ProductLicensingServer.Messages {
             if (reader == null) {
                 throw new System.ArgumentNullException("reader");
             }
-            // Elements from an earlier read are dropped before the new content is filled in.
+            // Elements and categories from an earlier read are dropped before the new content is filled in.
             this._elements.Clear();
+            this._categories.Clear();
             XmlHelper.ReadXmlTag(reader, () => {
                 // A missing error code reads as 0, meaning no error.
                 ErrorCode = (XmlHelper.ReadIntAttribute(reader, ErrorCodeAttribute, false) ?? 0);

@@ -58,8 +58,8 @@ namespace ERP.ProductLicensingServer.Messages {
                 using (var baseKey64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
                 using (var baseKey32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32)) {
 
-                    var key64 = baseKey64.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography", RegistryKeyPermissionCheck.ReadSubTree);
-                    var key32 = baseKey32.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography", RegistryKeyPermissionCheck.ReadSubTree);
+                    using var key64 = baseKey64.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography", RegistryKeyPermissionCheck.ReadSubTree);
+                    using var key32 = baseKey32.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography", RegistryKeyPermissionCheck.ReadSubTree);
                     var machineGuid = key64?.GetValue("MachineGuid", "default");
                     var machineGuid32 = key32?.GetValue("MachineGuid", "default");
 
@@ -132,8 +132,8 @@ namespace ERP.ProductLicensingServer.Messages {
         private static string Identifier(string wmiClass, string wmiProperty) {
             var result = string.Empty;
 
-            var mc = new ManagementClass(wmiClass);
-            var moc = mc.GetInstances();
+            using var mc = new ManagementClass(wmiClass);
+            using var moc = mc.GetInstances();
             foreach (var mo in moc) {
                 if (result == string.Empty) {
                     try {
@@ -141,6 +141,7 @@ namespace ERP.ProductLicensingServer.Messages {
                         break;
                     }
                     catch { }
+                    finally { mo.Dispose(); }
                 }
             }
 

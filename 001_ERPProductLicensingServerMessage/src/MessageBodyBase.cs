@@ -171,6 +171,12 @@ namespace ERP.ProductLicensingServer.Messages {
             catch (FormatException) {
                 return false;
             }
+            catch (ArgumentException) {
+                return false;
+            }
+            catch (InvalidDataException) {
+                return false;
+            }
             return ReadXmlFromString(xmlStr);
         }
 

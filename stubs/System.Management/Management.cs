@@ -6,7 +6,8 @@ using System.Runtime.Intrinsics.X86;
 
 namespace System.Management
 {
-    public class ManagementBaseObject
+    // These hold no WMI handles here, so Dispose has nothing to release.
+    public class ManagementBaseObject : IDisposable
     {
         private readonly Dictionary<string, object> _properties;
 
@@ -17,13 +18,16 @@ namespace System.Management
 
         // A value the machine does not have is null, as WMI gives it.
         public object this[string propertyName] => _properties.TryGetValue(propertyName, out var value) ? value : null;
+
+        public void Dispose() { }
     }
 
-    public class ManagementObjectCollection : List<ManagementBaseObject>
+    public class ManagementObjectCollection : List<ManagementBaseObject>, IDisposable
     {
+        public void Dispose() { }
     }
 
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private const string Dmi = "/sys/class/dmi/id/";
         private readonly string _path;
@@ -32,6 +36,8 @@ namespace System.Management
         {
             _path = path;
         }
+
+        public void Dispose() { }
 
         public ManagementObjectCollection GetInstances()
         {

@@ -132,6 +132,9 @@ namespace Tests.Licensing
             Assert.False(read.ReadXmlFromZip("not base64!"));
             Assert.False(read.ReadXmlFromZip(Convert.ToBase64String(new byte[] { 0xff, 0xff, 0xff, 0xff, 1 })));
             Assert.False(read.ReadXmlFromZip(MessageBodyBase.CompressString("<updateRequest")));
+            // fewer than four bytes, and a length followed by bytes that are not GZip
+            Assert.False(read.ReadXmlFromZip(Convert.ToBase64String(new byte[] { 3, 0 })));
+            Assert.False(read.ReadXmlFromZip(Convert.ToBase64String(new byte[] { 3, 0, 0, 0, 1, 2, 3, 4 })));
             Assert.Throws<ArgumentNullException>(() => read.ReadXmlFromZip(null));
         }
 
