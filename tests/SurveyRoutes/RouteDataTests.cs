@@ -35,6 +35,17 @@ namespace Tests.SurveyRoutes
             first.RemoveRib(painted.Id); // not linked any more: nothing changes
             Assert.Null(painted.PaintingSurveyRoute());
             Assert.Equal(outlined.Id, Assert.Single(first.Ribs()).RibId);
+
+            // an outline link leaves the painting route; a route that lost the colour drops its
+            // link without clearing the route that took it over
+            var shared = Airway();
+            first.AddRib(shared);
+            second.AddRib(shared, false);
+            Assert.Same(first, shared.PaintingSurveyRoute());
+            var third = Route();
+            third.AddRib(shared);
+            first.RemoveRib(shared.Id);
+            Assert.Same(third, shared.PaintingSurveyRoute());
         }
 
         [Fact]

@@ -429,13 +429,17 @@ namespace SurveyRoutes.Object_Properties
             }
             
             // The rib itself remembers its painting route through an attached property, which
-            // RemoveRib clears.
-            rib[PaintingSurveyRouteField] = new SurveyRouteRib
+            // RemoveRib of that route clears. A link without colour leaves a route that paints
+            // the rib in colour as its painting route.
+            if (withColor || rib.PaintingSurveyRoute()?.Rib(rib.Id)?.HasColor != true)
             {
-                SurveyRoute = main,
-                HasColor = withColor,
-                RibId = rib.Id
-            };
+                rib[PaintingSurveyRouteField] = new SurveyRouteRib
+                {
+                    SurveyRoute = main,
+                    HasColor = withColor,
+                    RibId = rib.Id
+                };
+            }
             
             // Appends to the stored text rather than rebuilding it, so the order of entries is
             // kept.
@@ -483,7 +487,10 @@ namespace SurveyRoutes.Object_Properties
             main[RibsField] = null;
             
             var rib = IoC.Scene.Rib(targetLink.RibId);
-            rib?.RemoveAttachedProperty(PaintingSurveyRouteField);
+            // Only this route's record is cleared; a route that took the painting over keeps it.
+            var painting = (rib?[PaintingSurveyRouteField] as SurveyRouteRib)?.SurveyRoute;
+            if (painting == null || painting == main)
+                rib?.RemoveAttachedProperty(PaintingSurveyRouteField);
         }
 
         public static void RenderWithCopies(this INode node)
