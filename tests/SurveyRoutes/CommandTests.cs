@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.Scene.Algorithms;
@@ -159,6 +160,12 @@ namespace Tests.SurveyRoutes
             algorithm.Finish(); // the hovered airway and the route's airways lose their marks
             Assert.False(free.IsSelected || painted.IsHighlighted || outlined.IsHighlighted);
             Assert.Null(IoC.Algorithm.Current);
+
+            // ended by the host for another algorithm, that one takes the scene over
+            IoC.Algorithm.Current = algorithm = new SelectSurveyRouteRibsAlgorithm(route);
+            var next = new SelectNodeAlgorithm();
+            typeof(SelectSurveyRouteRibsAlgorithm).GetMethod("FinishOrCancel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(algorithm, new object[] { next });
+            Assert.Same(next, IoC.Algorithm.Current);
         }
 
         [Fact]

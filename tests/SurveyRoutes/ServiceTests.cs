@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Validation;
 using DocumentFormat.OpenXml.Wordprocessing;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
@@ -75,6 +76,8 @@ namespace Tests.SurveyRoutes
                     // 1500 m level: 1500 / 0.9 s is 27.8 min
                     Assert.Equal(new[] { "(North)", "Drift", "Время профилактического обхода по маршруту – 28 мин.",
                         $"Протяжённость маршрута – {1.5} км." }, cells[1]);
+                    // the body and the table properties hold what the schema allows there, in its order
+                    Assert.DoesNotContain(new OpenXmlValidator().Validate(document), e => e.Node is Body || e.Node is TableProperties);
                 }
             }
             finally

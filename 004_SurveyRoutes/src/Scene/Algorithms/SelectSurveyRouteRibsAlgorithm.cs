@@ -122,7 +122,7 @@ namespace SurveyRoutes.Scene.Algorithms
 			// Raised once at the end so views update after all the edits are done.
 			IoC.Scene.RaiseVisualObjectChanged(SurveyRoute);
 
-			base.FinishOrCancel();
+			base.FinishOrCancel(newAlgo);
 		}
 
 		/// <summary>

@@ -71,8 +71,7 @@ namespace SurveyRoutes.Scene.Algorithms
 			IoC.Scene.DisableDisplayMode(Display_Modes.ShowSelectedSurveyRouteMode.ModeId, false);
 			IoC.Navigator.Cursor = _previousCursor;
 
-			// newAlgo is not passed on; the base is always called with its default.
-			base.FinishOrCancel();
+			base.FinishOrCancel(newAlgo);
 		}
 
 		/// <summary>

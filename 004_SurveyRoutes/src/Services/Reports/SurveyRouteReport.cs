@@ -76,6 +76,7 @@ namespace SurveyRoutes.Services.Reports
 			{
 				var mainDocumentPart = wordDoc.AddMainDocumentPart();
 				mainDocumentPart.Document = new Document();
+				mainDocumentPart.AddNewPart<DocumentSettingsPart>().Settings = new Settings(new AutoHyphenation());
 				var docBody = new Body();
 
 				var sectionProperties = new SectionProperties();
@@ -93,11 +94,12 @@ namespace SurveyRoutes.Services.Reports
 					Gutter = 0
 				};
 				sectionProperties.Append(pageMargin);
-				docBody.Append(sectionProperties);
 
 				GenerateReportHead(docBody, surveyRoutes.Count);
 				GenerateReportTable(docBody, surveyRoutes);
 				GenerateReportSignature(docBody);
+				// The section properties are the body's last child.
+				docBody.Append(sectionProperties);
 
 				mainDocumentPart.Document.Append(docBody);
 				mainDocumentPart.Document.Save();
@@ -285,7 +287,6 @@ namespace SurveyRoutes.Services.Reports
 				Type = TableWidthUnitValues.Pct,
 			});
 
-			tableProperties.Append(new AutoHyphenation());
 			table.AppendChild(tableProperties);
 
 			// Table columns
