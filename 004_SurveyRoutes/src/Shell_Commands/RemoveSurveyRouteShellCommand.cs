@@ -74,24 +74,17 @@ namespace SurveyRoutes.Shell_Commands
       foreach (SurveyRouteRib rib in SurveyRouteProperties.Ribs(_surveyRoute))
         command.Add(new RemoveSurveyRouteRibCommand(rib.SurveyRoute, rib.RibId));
 
-      // The same refresh runs after undo so the route redraws with its ribs restored.
-      command.AfterExecution += AfterExecutionHandler;
-      command.AfterUndo += AfterExecutionHandler;
+      // The same refresh runs after undo so the route redraws with its ribs restored. The route
+      // is kept with this undo step, since the shell command runs again for other routes.
+      var surveyRoute = _surveyRoute;
+      EventHandler afterExecutionHandler = (a, e) => IoC.Scene.RaiseVisualObjectChanged(surveyRoute);
+      command.AfterExecution += afterExecutionHandler;
+      command.AfterUndo += afterExecutionHandler;
       // Executed before registering so the undo stack only receives a command that has already
       // been applied.
       command.Execute();
       command.Register();
       base.Execute(args);
-    }
-
-    /// <summary>
-    /// Обработчик события "После выполнения команды"
-    /// </summary>
-    /// <param name="a">Источник вызова</param>
-    /// <param name="args">Параметры</param>
-    private void AfterExecutionHandler(object a, EventArgs args)
-    {
-      IoC.Scene.RaiseVisualObjectChanged(_surveyRoute);
     }
 
     /// <summary>

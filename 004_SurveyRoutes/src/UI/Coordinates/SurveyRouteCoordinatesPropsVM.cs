@@ -24,9 +24,9 @@ namespace SurveyRoutes.UI.Coordinates
             _layout = layout;
             _isCreated = true;
 
-            // Writes the current elevation back through the setter, which recomputes Location and
-            // re-renders the node.
-            StartNodeZ = Node.Elevation;
+            // Writes the current elevation, as a display value, back through the setter, which
+            // recomputes Location and re-renders the node.
+            StartNodeZ = IoC.UnitDisplayValue(ElevationQuantity.IdValue, Node.Elevation, true).Value;
         }
 
         /// <summary>
@@ -124,11 +124,10 @@ namespace SurveyRoutes.UI.Coordinates
 
         public void UpdateCoordinate()
         {
-            // These values are internal units from the projection, yet the setters treat them as
-            // display values and convert again; equal only when the units coincide.
-            StartNodeX = IoC.Geolocation.NorthEast(Node.Location, Node.Elevation).X;
-            StartNodeY = IoC.Geolocation.NorthEast(Node.Location, Node.Elevation).Y;
-            StartNodeZ = Node.Elevation;
+            // The projection and the node give internal units; the setters take display values.
+            StartNodeX = IoC.UnitDisplayValue(ElevationQuantity.IdValue, IoC.Geolocation.NorthEast(Node.Location, Node.Elevation).X, true).Value;
+            StartNodeY = IoC.UnitDisplayValue(ElevationQuantity.IdValue, IoC.Geolocation.NorthEast(Node.Location, Node.Elevation).Y, true).Value;
+            StartNodeZ = IoC.UnitDisplayValue(ElevationQuantity.IdValue, Node.Elevation, true).Value;
 
             // Refreshes the layout after all three setters have re-rendered the node.
             _layout.UpdateLayout();
