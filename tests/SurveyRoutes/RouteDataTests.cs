@@ -46,6 +46,12 @@ namespace Tests.SurveyRoutes
             third.AddRib(shared);
             first.RemoveRib(shared.Id);
             Assert.Same(third, shared.PaintingSurveyRoute());
+            // looked up again, as after a reload, the route painting in colour comes before an
+            // earlier route's outline link
+            second.AddRib(painted, false);
+            third.AddRib(painted);
+            painted.RemoveAttachedProperty(SurveyRouteProperties.PaintingSurveyRouteField);
+            Assert.Same(third, painted.PaintingSurveyRoute());
         }
 
         [Fact]

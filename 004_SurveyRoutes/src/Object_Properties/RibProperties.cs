@@ -1,6 +1,7 @@
 namespace SurveyRoutes.Object_Properties
 {
     using System;
+    using System.Linq;
     using ERP.MineSoftShell.Common;
 
     /// <summary>
@@ -31,9 +32,10 @@ namespace SurveyRoutes.Object_Properties
             else
             {
                 var surveyRoutes = SurveyRoutes.Services.SurveyRouteService.Default.Routes;
-                // The first route in service order that contains this segment wins. Its entry is
-                // cached, so later changes to the routes are not seen through the cache.
-                foreach (var surveyRoute in surveyRoutes)
+                // A route that paints this segment in colour wins, else the first route in service
+                // order that contains it. Its entry is cached, so later changes to the routes are
+                // not seen through the cache.
+                foreach (var surveyRoute in surveyRoutes.OrderByDescending(r => SurveyRouteProperties.Rib(r, rib.Id)?.HasColor == true))
                 {
                     var surveyRouteRib = SurveyRouteProperties.Rib(surveyRoute, rib.Id);
                     if (surveyRouteRib != null)
