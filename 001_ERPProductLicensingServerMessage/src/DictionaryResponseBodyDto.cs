@@ -114,7 +114,8 @@ namespace ERP.ProductLicensingServer.Messages {
             if (reader == null) {
                 throw new System.ArgumentNullException("reader");
             }
-            // Elements and categories from an earlier read are dropped before the new content is filled in.
+            // Elements and categories from an earlier read are dropped before the new content is
+            // filled in.
             this._elements.Clear();
             this._categories.Clear();
             XmlHelper.ReadXmlTag(reader, () => {
