@@ -26,7 +26,7 @@ namespace SurveyRoutes.UI.Coordinates
 
             // Writes the current elevation, as a display value, back through the setter, which
             // recomputes Location and re-renders the node.
-            StartNodeZ = IoC.UnitDisplayValue(ElevationQuantity.IdValue, Node.Elevation, true).Value;
+            StartNodeZ = StartNodeZ;
         }
 
         /// <summary>
@@ -124,10 +124,10 @@ namespace SurveyRoutes.UI.Coordinates
 
         public void UpdateCoordinate()
         {
-            // The projection and the node give internal units; the setters take display values.
-            StartNodeX = IoC.UnitDisplayValue(ElevationQuantity.IdValue, IoC.Geolocation.NorthEast(Node.Location, Node.Elevation).X, true).Value;
-            StartNodeY = IoC.UnitDisplayValue(ElevationQuantity.IdValue, IoC.Geolocation.NorthEast(Node.Location, Node.Elevation).Y, true).Value;
-            StartNodeZ = IoC.UnitDisplayValue(ElevationQuantity.IdValue, Node.Elevation, true).Value;
+            // The getters give display values, which is what the setters take.
+            StartNodeX = StartNodeX;
+            StartNodeY = StartNodeY;
+            StartNodeZ = StartNodeZ;
 
             // Refreshes the layout after all three setters have re-rendered the node.
             _layout.UpdateLayout();
