@@ -3,7 +3,7 @@ using Utilities;
 
 namespace Examples
 {
-    // 003: GET a URL and print status and length; with ERP_CHECK_IP_ADDRESS set, also the client IP.
+    // HttpService: GET a URL and print status and length; with ERP_CHECK_IP_ADDRESS set, also the client IP.
     public static class HttpExample
     {
         public static int Run(string[] args)

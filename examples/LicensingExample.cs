@@ -4,7 +4,7 @@ using ERP.ProductLicensingServer.Messages;
 
 namespace Examples
 {
-    // 001: an activation request for two products, encoded with the key from the command line and decoded into a new object.
+    // An activation request for two products, encoded with the key from the command line and decoded into a new object.
     public static class LicensingExample
     {
         public static int Run(string[] args)

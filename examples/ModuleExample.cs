@@ -4,7 +4,7 @@ using SurveyRoutes;
 
 namespace Examples
 {
-    // 004 (S1): the host's start of the module on the host stand-in: the licence check, then load and initialize.
+    // The host's start of the survey routes module on the host stand-in: the licence check, then load and initialize.
     public static class ModuleExample
     {
         public static int Run(string[] args)

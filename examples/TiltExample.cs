@@ -6,7 +6,7 @@ using Microsoft.Research.DynamicDataDisplay;
 
 namespace Examples
 {
-    // 002: an airway between two end points (x y z each) on the host stand-in, and its tilt angle.
+    // An airway between two end points (x y z each) on the host stand-in, and its tilt angle.
     public static class TiltExample
     {
         public static int Run(string[] args)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S7: attach, detach and copy commands with undo, the shell commands and the airway selection algorithm.
+    // Attach, detach and copy commands with undo, the shell commands and the airway selection algorithm.
     [Collection("SurveyRoutes")]
     public class CommandTests : SurveyRouteTestBase
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S8: scene handlers, called the way the host calls them.
+    // Scene handlers, called the way the host calls them.
     [Collection("SurveyRoutes")]
     public class HandlerTests : SurveyRouteTestBase
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S3: lengths, survey time, indicators and display modes.
+    // Lengths, survey time, indicators and display modes.
     [Collection("SurveyRoutes")]
     public class IndicatorTests : SurveyRouteTestBase
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S1: the module's start by the host.
+    // The module's start by the host.
     [Collection("SurveyRoutes")]
     public class ModuleTests : SurveyRouteTestBase
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S2: route data and airway links.
+    // Route data and airway links.
     [Collection("SurveyRoutes")]
     public class RouteDataTests : SurveyRouteTestBase
     {

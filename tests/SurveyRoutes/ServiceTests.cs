@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // S4 path description, S5 Word report, S6 display modes saved with the scheme, S9 search.
+    // Path description, Word report, display modes saved with the scheme, search.
     [Collection("SurveyRoutes")]
     public class ServiceTests : SurveyRouteTestBase
     {
