@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using String=System.String;
 using System.Globalization;
 
 namespace ERP.ProductLicensingServer.Messages {

@@ -34,7 +34,7 @@ namespace ERP.ProductLicensingServer.Messages {
             reader.ReadXmlTag( () => {         
                 ProductId = XmlHelper.ReadStringAttribute(reader, ProductIdAttribute) ?? "";
                 IsActivated = XmlHelper.ReadBoolAttribute(reader, IsActivatedAttribute).GetValueOrDefault();
-                ActivationEndDate = XmlHelper.ReadDateTimeAttribute(reader, ActivationEndDateAttribute, false) ?? null;
+                ActivationEndDate = XmlHelper.ReadDateTimeAttribute(reader, ActivationEndDateAttribute, false);
                 // A missing errorCode reads as 0, which is ActivationErrorCodes.NoError.
                 ErrorCode = XmlHelper.ReadIntAttribute(reader, ErrorCodeAttribute, false).GetValueOrDefault();
                 ErrorMessage = XmlHelper.ReadStringAttribute(reader, ErrorMessageAttribute, false) ?? "";

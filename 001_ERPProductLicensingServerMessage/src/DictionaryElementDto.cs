@@ -63,10 +63,6 @@ namespace ERP.ProductLicensingServer.Messages {
             return dataString.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("\'", "&apos;");
         }
         
-        private static string DecodeFromXml(string xmlString) {
-            return xmlString.Replace("&amp;", "&").Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "\'");
-        }
-        
         public void WriteXml(System.Xml.XmlWriter writer) {
             if (writer == null) {
                 throw new System.ArgumentNullException("writer");

@@ -175,9 +175,9 @@ namespace ERP.ProductLicensingServer.Messages {
                 }
                 if (this._categories.Any<DictionaryCategoryDto>()) {
                     XmlHelper.WriteXmlTag(writer, CategoriesXmlTag, () => {
-                        List<DictionaryCategoryDto> tmpList = _categories.ToList();
-                        for (int i = 0; (i < tmpList.Count); i = (i + 1)) {
-                            tmpList[i].WriteXml(writer);
+                        List<DictionaryCategoryDto> categoriesList = _categories.ToList();
+                        for (int i = 0; (i < categoriesList.Count); i = (i + 1)) {
+                            categoriesList[i].WriteXml(writer);
                         }
                     });
                 }

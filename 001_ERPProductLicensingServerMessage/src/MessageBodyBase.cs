@@ -35,7 +35,7 @@ namespace ERP.ProductLicensingServer.Messages {
         }
 
         public string WriteXmlToString() {
-            string str;
+            string xmlText;
             using (var stream = new MemoryStream()) {
                 // The bytes are UTF-16. The StreamReader below has to decode them as UTF-16, or
                 // the text comes back garbled.
@@ -49,9 +49,9 @@ namespace ERP.ProductLicensingServer.Messages {
                 var streamReader = new StreamReader(stream);
                 // Rewinds after writing, because ReadToEnd starts at the current position.
                 stream.Position = 0;
-                str = streamReader.ReadToEnd();
+                xmlText = streamReader.ReadToEnd();
             }
-            return str;
+            return xmlText;
         }
 
         /// <summary>

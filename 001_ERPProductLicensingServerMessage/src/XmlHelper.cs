@@ -112,11 +112,11 @@ namespace ERP.ProductLicensingServer.Messages {
                 throw new ArgumentException("Не указано название атрибута.");
             }
 
-            var str = reader.GetAttribute(attributeName);
+            var attributeValue = reader.GetAttribute(attributeName);
 
             // reader.Name in the message is the name of the current element, because the reader is
             // not moved onto the attribute.
-            if (string.IsNullOrEmpty(str)) {
+            if (string.IsNullOrEmpty(attributeValue)) {
                 if (isRequired) {
                     throw new ArgumentException(string.Format("Не найден обязательный атрибут (узел = {0}, атрибут = {1})", reader.Name, attributeName));
                 }
@@ -125,7 +125,7 @@ namespace ERP.ProductLicensingServer.Messages {
                 }
             }
 
-            return str;
+            return attributeValue;
         }
 
         /// <summary>
@@ -157,9 +157,9 @@ namespace ERP.ProductLicensingServer.Messages {
                 throw new ArgumentException("Не указано название атрибута.");
             }
 
-            var str = reader.GetAttribute(attributeName);
+            var attributeValue = reader.GetAttribute(attributeName);
 
-            if (string.IsNullOrEmpty(str)) {
+            if (string.IsNullOrEmpty(attributeValue)) {
                 if (isRequired) {
                     throw new ArgumentException(string.Format("Не найден обязательный атрибут (узел = {0}, атрибут = {1})", reader.Name, attributeName));
                 }
@@ -171,10 +171,10 @@ namespace ERP.ProductLicensingServer.Messages {
             try {
                 // A FormatException is rethrown as ArgumentException, so ReadXmlFromString has to
                 // catch only one type for bad values.
-                return new Guid(str);
+                return new Guid(attributeValue);
             }
             catch (FormatException) {
-                throw new ArgumentException(string.Format("Невозможно прочитать GUID (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, str));
+                throw new ArgumentException(string.Format("Невозможно прочитать GUID (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, attributeValue));
             }
         }
 
@@ -205,9 +205,9 @@ namespace ERP.ProductLicensingServer.Messages {
                 throw new ArgumentException("Не указано название атрибута.");
             }
 
-            var str = reader.GetAttribute(attributeName);
+            var attributeValue = reader.GetAttribute(attributeName);
 
-            if (string.IsNullOrEmpty(str)) {
+            if (string.IsNullOrEmpty(attributeValue)) {
                 if (isRequired) {
                     throw new ArgumentException(string.Format("Не найден обязательный атрибут (узел = {0}, атрибут = {1})", reader.Name, attributeName));
                 }
@@ -220,8 +220,8 @@ namespace ERP.ProductLicensingServer.Messages {
 
             // Uses the current culture. A value outside the int range also fails: "2147483648"
             // throws ArgumentException.
-            if (!int.TryParse(str, out result)) {
-                throw new ArgumentException(string.Format("Невозможно прочитать целое значение (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, str));
+            if (!int.TryParse(attributeValue, out result)) {
+                throw new ArgumentException(string.Format("Невозможно прочитать целое значение (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, attributeValue));
             }
 
             return result;
@@ -255,9 +255,9 @@ namespace ERP.ProductLicensingServer.Messages {
                 throw new ArgumentException("Не указано название атрибута.");
             }
 
-            var str = reader.GetAttribute(attributeName);
+            var attributeValue = reader.GetAttribute(attributeName);
 
-            if (string.IsNullOrEmpty(str)) {
+            if (string.IsNullOrEmpty(attributeValue)) {
                 if (isRequired) {
                     throw new ArgumentException(string.Format("Не найден обязательный атрибут (узел = {0}, атрибут = {1})", reader.Name, attributeName));
                 }
@@ -270,8 +270,8 @@ namespace ERP.ProductLicensingServer.Messages {
 
             // Accepts "True" and "False" in any case, with surrounding whitespace. "1" and "yes"
             // fail. Writers here use bool.ToString, which produces those words.
-            if (!bool.TryParse(str, out result)) {
-                throw new ArgumentException(string.Format("Невозможно прочитать логическое значение (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, str));
+            if (!bool.TryParse(attributeValue, out result)) {
+                throw new ArgumentException(string.Format("Невозможно прочитать логическое значение (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, attributeValue));
             }
 
             return result;
@@ -307,9 +307,9 @@ namespace ERP.ProductLicensingServer.Messages {
                 throw new ArgumentException("Не указано название атрибута.");
             }
 
-            var str = reader.GetAttribute(attributeName);
+            var attributeValue = reader.GetAttribute(attributeName);
 
-            if (string.IsNullOrEmpty(str)) {
+            if (string.IsNullOrEmpty(attributeValue)) {
                 if (isRequired) {
                     throw new ArgumentException(string.Format("Не найден обязательный атрибут (узел = {0}, атрибут = {1})", reader.Name, attributeName));
                 }
@@ -322,10 +322,10 @@ namespace ERP.ProductLicensingServer.Messages {
                 // Invariant culture matches the writers in ActivationResponseDto and
                 // UpdateRequestBodyDto. Their format keeps only whole seconds, and the parsed Kind
                 // is Unspecified unless the text holds an offset.
-                return DateTime.Parse(str, CultureInfo.InvariantCulture);
+                return DateTime.Parse(attributeValue, CultureInfo.InvariantCulture);
             }
             catch (FormatException) {
-                throw new ArgumentException(string.Format("Невозможно прочитать дату (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, str));
+                throw new ArgumentException(string.Format("Невозможно прочитать дату (узел = {0}, атрибут = {1}, значение = {2})", reader.Name, attributeName, attributeValue));
             }
         }
 

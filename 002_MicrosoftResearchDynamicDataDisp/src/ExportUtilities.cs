@@ -19,8 +19,8 @@ namespace Microsoft.Research.DynamicDataDisplay
             }
 
             // Only the end nodes count, so rises and falls between them are ignored.
-            double fromNode = rib.FirstSegment.FromNode.Elevation;
-            double toNode = rib.LastSegment.ToNode.Elevation;
+            double fromElevation = rib.FirstSegment.FromNode.Elevation;
+            double toElevation = rib.LastSegment.ToNode.Elevation;
             double length = rib.RealLength();
 
             // A length near zero would blow up the division, so such a branch is treated as level.
@@ -28,7 +28,7 @@ namespace Microsoft.Research.DynamicDataDisplay
             {
                 // Uses the absolute rise, so the angle is never negative and doesn't say which way
                 // the branch slopes. For example, a 5 m rise over 10 m gives Asin(0.5) = 30°.
-                return Math.Asin(Math.Abs(fromNode - toNode) / length) * 180 / Math.PI;
+                return Math.Asin(Math.Abs(fromElevation - toElevation) / length) * 180 / Math.PI;
             }
             else
             {
