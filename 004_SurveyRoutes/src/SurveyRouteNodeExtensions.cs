@@ -1,4 +1,5 @@
 using ERP.MineSoftShell.Common;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes
 {
@@ -9,12 +10,12 @@ namespace SurveyRoutes
     {
         public static bool IsSurveyRoute(this INode node)
         {
-            return node.ItemCode == 9674;
+            return node.ItemCode == VisualSurveyRoute.CodeValue;
         }
 
         public static bool IsSurveyRouteOrCopy(this INode node)
         {
-            return node.ItemCode == 9674 || node.ItemCode == 9675;
+            return node.ItemCode == VisualSurveyRoute.CodeValue || node.ItemCode == VisualSurveyRouteCopy.CodeValue;
         }
     }
 }

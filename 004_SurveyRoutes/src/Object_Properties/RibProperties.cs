@@ -24,10 +24,10 @@ namespace SurveyRoutes.Object_Properties
             // The attached property caches the lookup result. A cached null also counts as
             // present, so a segment without a route is not searched again until the property is
             // removed.
-            if (rib.HasAttachedProperty("PaintingSurveyRoute"))
+            if (rib.HasAttachedProperty(SurveyRouteProperties.PaintingSurveyRouteField))
             {
                 // The cached value is a SurveyRouteRib entry or null, and null gives a null route.
-                return (rib["PaintingSurveyRoute"] as SurveyRouteRib)?.SurveyRoute;
+                return (rib[SurveyRouteProperties.PaintingSurveyRouteField] as SurveyRouteRib)?.SurveyRoute;
             }
             else
             {
@@ -40,13 +40,13 @@ namespace SurveyRoutes.Object_Properties
                     var surveyRouteRib = SurveyRouteProperties.Rib(surveyRoute, rib.Id);
                     if (surveyRouteRib != null)
                     {
-                        rib["PaintingSurveyRoute"] = surveyRouteRib;
+                        rib[SurveyRouteProperties.PaintingSurveyRouteField] = surveyRouteRib;
                         return surveyRouteRib.SurveyRoute;
                     }
                 }
 
                 // The miss is cached as null so that repeated calls skip scanning every route.
-                rib["PaintingSurveyRoute"] = null;
+                rib[SurveyRouteProperties.PaintingSurveyRouteField] = null;
                 return null;
             }
         }

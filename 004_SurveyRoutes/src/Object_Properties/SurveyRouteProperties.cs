@@ -73,7 +73,7 @@ namespace SurveyRoutes.Object_Properties
         {
             if (node == null)
                 throw new ArgumentNullException(nameof(node));
-            return IoC.Scene.Nodes(9675)
+            return IoC.Scene.Nodes(VisualSurveyRouteCopy.CodeValue)
               .Where(p => p.Main().Id == node.Id).ToList();
         }
 

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Search
 {
@@ -27,7 +28,7 @@ namespace SurveyRoutes.Search
         {
             // Only route nodes (item code 9674) are read; copies are not. An airway linked to
             // several routes is kept once (Distinct), so the keys stay unique.
-            var surveyRouteRibIds = IoC.Scene.Nodes(9674)
+            var surveyRouteRibIds = IoC.Scene.Nodes(VisualSurveyRoute.CodeValue)
                 .SelectMany(p => SurveyRouteProperties.Ribs(p))
                 .Select(r => r.RibId).Distinct().ToDictionary(id => id, id => id);
 

@@ -7,6 +7,7 @@ using SurveyRoutes.Scene.Commands.Add;
 using SurveyRoutes.UI.Ribbon;
 using System;
 using System.Linq;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Shell_Commands
 {
@@ -97,7 +98,7 @@ namespace SurveyRoutes.Shell_Commands
       // Copies display mode is switched off before the new node is added to the scene.
       IoC.Scene.EnableDisplayMode(Scene.Display_Modes.DisplaySurveyRouteCopiesMode.ModeId, false);
 
-      INode surveyRouteCopy = IoC.Default.Get<INode>(new ConstructorArgument("itemCode", 9675));
+      INode surveyRouteCopy = IoC.Default.Get<INode>(new ConstructorArgument("itemCode", VisualSurveyRouteCopy.CodeValue));
       surveyRouteCopy.RefreshTemplate();
       // The copy points to the main route, not to the given node, so copying a copy still links to
       // the original main route.

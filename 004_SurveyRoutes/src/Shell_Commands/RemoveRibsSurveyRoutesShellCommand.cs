@@ -5,6 +5,7 @@ using System.Linq;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
 using SurveyRoutes.Scene.Commands.Remove;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Shell_Commands
 {
@@ -75,7 +76,7 @@ namespace SurveyRoutes.Shell_Commands
       // Refilled on every run so a later undo of an earlier run refreshes the current route list.
       _changedSurveyRoutes.Clear();
       // Every route node in the scene is scanned, not just the selected ones.
-      _changedSurveyRoutes.AddRange(IoC.Scene.Nodes(9674));
+      _changedSurveyRoutes.AddRange(IoC.Scene.Nodes(VisualSurveyRoute.CodeValue));
 
       // Per-object events are suppressed during the batch; the handlers raise one change
       // notification for all routes instead.

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using ERP.MineSoftShell.Common;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.UI.Coordinates
 {
@@ -41,7 +42,7 @@ namespace SurveyRoutes.UI.Coordinates
         public override bool IsApplicable(IVisualObject visualObject)
         {
             // Only nodes with item code 9674 or 9675 get this tab.
-            return visualObject is INode node && (node.ItemCode == 9674 || node.ItemCode == 9675);
+            return visualObject is INode node && (node.ItemCode == VisualSurveyRoute.CodeValue || node.ItemCode == VisualSurveyRouteCopy.CodeValue);
         }
 
         /// <summary>

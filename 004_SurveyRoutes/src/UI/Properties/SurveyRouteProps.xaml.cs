@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Xaml;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Templates.Node;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 // ReSharper disable once CheckNamespace
@@ -45,8 +46,8 @@ namespace SurveyRoutes.UI.Properties
         /// test.
         /// </summary>
         public bool IsApplicable(IVisualObject visualObject) =>
-            visualObject is INode node && (node.ItemCode == 9674 ||
-                                           node.ItemCode == 9675);
+            visualObject is INode node && (node.ItemCode == VisualSurveyRoute.CodeValue ||
+                                           node.ItemCode == VisualSurveyRouteCopy.CodeValue);
 
         private readonly List<INode> _editedNodes = new List<INode>();
 

@@ -119,7 +119,7 @@ namespace SurveyRoutes.UI.Properties
             var node = visualObject as INode;
             // Only nodes with this item code count as legends; the template is checked again in
             // Save.
-            return node != null && node.ItemCode == 9676;
+            return node != null && node.ItemCode == SurveyRoutesLegend.CodeValue;
         }
 
         public void RegisterEventHandlers()

@@ -4,6 +4,7 @@ using SurveyRoutes.Shell_Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.UI.Ribbon
 {
@@ -61,7 +62,7 @@ namespace SurveyRoutes.UI.Ribbon
         /// SurveyRouteProperties.Main returns for it. Any other selection gives null.
         /// </summary>
         public static INode SelectedSurveyRoute()
-            => IoC.Scene.LastSelected is INode n && (n.ItemCode == 9674 || n.ItemCode == 9675) ? SurveyRouteProperties.Main((INode)IoC.Scene.LastSelected) : null;
+            => IoC.Scene.LastSelected is INode n && (n.ItemCode == VisualSurveyRoute.CodeValue || n.ItemCode == VisualSurveyRouteCopy.CodeValue) ? SurveyRouteProperties.Main(n) : null;
 
         /// <summary>
         /// Returns every selected node with route code 9674 or 9675, without resolving copies to
@@ -71,7 +72,7 @@ namespace SurveyRoutes.UI.Ribbon
             => IoC.Scene.SelectedObjects.OfType<INode>().Where(n =>
             {
                 int itemCode = n.ItemCode;
-                return itemCode == 9674 || itemCode == 9675;
+                return itemCode == VisualSurveyRoute.CodeValue || itemCode == VisualSurveyRouteCopy.CodeValue;
             });
     }
 }

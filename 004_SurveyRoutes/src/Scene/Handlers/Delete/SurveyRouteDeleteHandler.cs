@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Scene.Handlers.Delete
 {
@@ -19,7 +20,7 @@ namespace SurveyRoutes.Scene.Handlers.Delete
                 return false;
 
             // Only a route node is deleted here; copies go to the priority 0 handler.
-            if (node.ItemCode != 9674) //удалить с помощью этого хендлера можно только route
+            if (node.ItemCode != VisualSurveyRoute.CodeValue) //удалить с помощью этого хендлера можно только route
                 return false;
 
             return true;
@@ -32,7 +33,7 @@ namespace SurveyRoutes.Scene.Handlers.Delete
             if (_surveyRoute == null)
                 return false;
 
-            if (_surveyRoute.ItemCode != 9674)
+            if (_surveyRoute.ItemCode != VisualSurveyRoute.CodeValue)
                 return false;
 
             // Cleared so a reused instance does not undo a previous deletion.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Templates.Node;
 using IoC = ERP.MineSoftShell.Common.IoC;
 
 namespace SurveyRoutes.Scene.Handlers.Delete
@@ -21,7 +22,7 @@ namespace SurveyRoutes.Scene.Handlers.Delete
 
             foreach (INode surveyRoute in deletedObjectsDict.Values.Where(o => o is INode)
                                                             .Cast<INode>()
-                                                            .Where(n => n.ItemCode == 9674))
+                                                            .Where(n => n.ItemCode == VisualSurveyRoute.CodeValue))
             {
                 // A route with a selected reference mark is skipped, as the comment below says it
                 // is deleted on its own.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Scene.Handlers.Update
 {
@@ -50,7 +51,7 @@ namespace SurveyRoutes.Scene.Handlers.Update
                 }
 
                 // Airway lists live only on the route node itself, not on its copies.
-                if (node.ItemCode != 9674)
+                if (node.ItemCode != VisualSurveyRoute.CodeValue)
                     continue;
 
                 // ToList snapshots the matching links because the loop edits the same list; the

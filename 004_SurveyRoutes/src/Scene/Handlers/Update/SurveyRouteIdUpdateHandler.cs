@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
+using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Scene.Handlers.Update
 {
@@ -22,7 +23,7 @@ namespace SurveyRoutes.Scene.Handlers.Update
         {
             foreach (var node in nodes)
             {
-                if (node.ItemCode != 9675)
+                if (node.ItemCode != VisualSurveyRouteCopy.CodeValue)
                     continue;
 
                 var mainId = SurveyRouteProperties.MainId(node);
