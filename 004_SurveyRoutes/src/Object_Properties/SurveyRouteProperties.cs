@@ -281,14 +281,14 @@ namespace SurveyRoutes.Object_Properties
                 : default(Guid?);
         }
 
-        public static void SetMainId(this INode node, Guid MainSurveyRouteId)
+        public static void SetMainId(this INode node, Guid mainSurveyRouteId)
         {
             if (node == null)
             {
                 throw new ArgumentNullException(nameof(node));
             }
 
-            node.CustomFields[MainIdField] = MainSurveyRouteId.ToString();
+            node.CustomFields[MainIdField] = mainSurveyRouteId.ToString();
         }
 
         // Получаем основной профиль выработки по идентификатору профиля выработки
@@ -302,10 +302,10 @@ namespace SurveyRoutes.Object_Properties
             INode surveyRoute = node;
             while (true)
             {
-                var result = surveyRoute.MainId();
-                if (!result.HasValue)
+                var mainId = surveyRoute.MainId();
+                if (!mainId.HasValue)
                     break;
-                var main = IoC.Scene.Node(result.Value);
+                var main = IoC.Scene.Node(mainId.Value);
                 if (main == null)
                     break;
                 surveyRoute = main;
@@ -454,10 +454,8 @@ namespace SurveyRoutes.Object_Properties
 
         private static string SerializeRibs(IEnumerable<SurveyRouteRib> links)
         {
-            var result = links.ToArray();
-
             var serialized = new System.Text.StringBuilder();
-            foreach (var item in result)
+            foreach (var item in links)
             {
                 if (serialized.Length != 0)
                     serialized.Append(';');

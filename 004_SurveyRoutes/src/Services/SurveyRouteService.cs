@@ -549,7 +549,7 @@ namespace SurveyRoutes.Services
 
             while (stack.Any())
             {
-                var (stackRib, stackEndNodeId) = stack.Pop();
+                var (stackRib, entryNodeId) = stack.Pop();
                 var currentPath = path.Pop();
 
                 // Every segment reached is marked. Route segments that are never marked are listed
@@ -565,34 +565,34 @@ namespace SurveyRoutes.Services
                     paths.Add(currentPath.Select(r => r.Name.Trim()).ToList());
                     continue;
                 }
-                // The segment is entered at stackEndNodeId, so the walk continues from its
+                // The segment is entered at entryNodeId, so the walk continues from its
                 // opposite end.
-                var stackEndNode = stackRib.FromNode.Id == stackEndNodeId ? stackRib.ToNode : stackRib.FromNode;
+                var exitNode = stackRib.FromNode.Id == entryNodeId ? stackRib.ToNode : stackRib.FromNode;
 
-                var needsInclude = false;
-                foreach (var stackAdjacentRib in stackEndNode.AdjacentRibs)
+                var pathExtended = false;
+                foreach (var stackAdjacentRib in exitNode.AdjacentRibs)
                 {
                     // Only route segments not yet on this path are followed, and never the segment
                     // just arrived by.
                     if (stackAdjacentRib.Id != stackRib.Id && _surveyRouteRibs.ContainsKey(stackAdjacentRib.Id) && !currentPath.Contains(stackAdjacentRib))
                     {
-                        var rq = RibProperties.TgdQ(stackAdjacentRib);
+                        var tgdQ = RibProperties.TgdQ(stackAdjacentRib);
                         // A neighbour is followed only when the air leaves this node through it.
                         // Positive TgdQ means flow from FromNode to ToNode, and negative means the
                         // reverse. A TgdQ of exactly zero is never followed.
-                        if ((stackAdjacentRib.FromNode.Id == stackEndNode.Id && rq > 0) || (stackAdjacentRib.ToNode.Id == stackEndNode.Id && rq < 0))
+                        if ((stackAdjacentRib.FromNode.Id == exitNode.Id && tgdQ > 0) || (stackAdjacentRib.ToNode.Id == exitNode.Id && tgdQ < 0))
                         {
-                            stack.Push((stackAdjacentRib, stackEndNode.Id));
+                            stack.Push((stackAdjacentRib, exitNode.Id));
                             var newPath = new List<IRib>(currentPath) { stackAdjacentRib };
                             path.Push(newPath);
-                            needsInclude = true;
+                            pathExtended = true;
                         }
                     }
                 }
 
                 // Nothing left to follow from here, so the path ends at this segment and its names
                 // are recorded.
-                if (!needsInclude)
+                if (!pathExtended)
                 {
                     paths.Add(currentPath.Select(r => r.Name.Trim()).ToList());
                 }

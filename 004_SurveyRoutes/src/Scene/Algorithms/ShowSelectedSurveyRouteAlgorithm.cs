@@ -115,7 +115,7 @@ namespace SurveyRoutes.Scene.Algorithms
 			}
 			
 			// Only ribs that are not yet highlighted are redrawn, which saves extra renders.
-			foreach (var rib in ribs.Where(tr => !tr.IsHighlighted))
+			foreach (var rib in ribs.Where(r => !r.IsHighlighted))
 			{
 				rib.IsHighlighted = true;
 				rib.Render();

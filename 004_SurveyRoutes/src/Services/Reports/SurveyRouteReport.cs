@@ -63,8 +63,8 @@ namespace SurveyRoutes.Services.Reports
 			{
 				// Any exception from generation or from launching the file is logged, the progress
 				// operation is aborted, and the user sees a generic error.
-				var _logger = LogManager.GetCurrentClassLogger();
-				_logger.Error("SurveyRoutes -> GenerateAndDownload: " + ex.Message);
+				var logger = LogManager.GetCurrentClassLogger();
+				logger.Error("SurveyRoutes -> GenerateAndDownload: " + ex.Message);
 				operation.AbortOperation();
 				IoC.MessageBox.ShowError(IoC.LanguageIsEnglish ? "Error generating the report. Check the parameters and try again." : "Ошибка генерации отчета. Проверьте параметры и попробуйте снова.");
 			}
@@ -109,7 +109,7 @@ namespace SurveyRoutes.Services.Reports
 		private static void GenerateReportHead(Body docBody, int surveyRoutesCount)
 		{
 			// FontSize is in half-points, so 24 gives 12 pt text.
-			var immediateParagraphProperties = new RunProperties(
+			var headRunProperties = new RunProperties(
 				new RunFonts { Ascii = "Times New Roman", HighAnsi = "Times New Roman" },
 				new FontSize { Val = "24" },
 				new Color { Val = "000000" });
@@ -117,7 +117,7 @@ namespace SurveyRoutes.Services.Reports
 			// Break elements keep the three heading lines in one centred paragraph with the same
 			// formatting.
 			var run = new Run(
-				immediateParagraphProperties.CloneNode(true),
+				headRunProperties.CloneNode(true),
 				new Text("Маршруты профилактических обследований") { Space = SpaceProcessingModeValues.Preserve },
 				new Break(),
 				new Text("опасных производственных объектов") { Space = SpaceProcessingModeValues.Preserve },

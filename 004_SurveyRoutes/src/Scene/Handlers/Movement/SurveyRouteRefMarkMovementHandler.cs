@@ -12,7 +12,7 @@ namespace SurveyRoutes.Scene.Handlers.Movement
         /// <summary>
         /// Handles only a route or copy mark that is the single, last selected object.
         /// </summary>
-        public bool IsApplicable(IVisualObject visualObject, Point currentSurveyRoute)
+        public bool IsApplicable(IVisualObject visualObject, Point location)
         {
             if (!(visualObject is INodeRefMark refMark))
                 return false;
@@ -93,12 +93,12 @@ namespace SurveyRoutes.Scene.Handlers.Movement
                 if (!rib.IsVisible)
                     continue;
 
-                var nearestSegmentCandidat = rib.ClosestSegment(newLocation, out var closestPoint);
+                var candidateSegment = rib.ClosestSegment(newLocation, out var closestPoint);
 
                 if (closestPoint.DistanceIsLessThan(newLocation, minDistance))
                 {
                     minDistance   = closestPoint.DistanceTo(newLocation);
-                    nearestSegment = nearestSegmentCandidat;
+                    nearestSegment = candidateSegment;
                 }
             }
 

@@ -53,7 +53,7 @@ namespace SurveyRoutes.Scene.Templates.Node
             get { return _icon; }
         }
 
-        private Pen _borderPen
+        private Pen BorderPen
         {
             get
             {
@@ -98,11 +98,11 @@ namespace SurveyRoutes.Scene.Templates.Node
                 return;
             }
 
-            foreach (INode s in IoC.Scene.Nodes(CodeValue))
+            foreach (INode legendNode in IoC.Scene.Nodes(CodeValue))
             {
                 // Rebuilds the cached drawing before re-rendering, as Render would otherwise reuse
                 // the stale drawing.
-                if (s.Template is SurveyRoutesLegend surveyRoutesLegend)
+                if (legendNode.Template is SurveyRoutesLegend surveyRoutesLegend)
                 {
                     surveyRoutesLegend.RefreshDrawing();
                     surveyRoutesLegend.ParentNode.Render(true);
@@ -137,7 +137,7 @@ namespace SurveyRoutes.Scene.Templates.Node
                 ? Brushes.LightGray
                 : Brushes.Transparent;
 
-            drawingContext.DrawRectangle(backgroundBrush, _borderPen, Perimeter());
+            drawingContext.DrawRectangle(backgroundBrush, BorderPen, Perimeter());
             drawingContext.DrawDrawing(drawing);
         }
 
@@ -146,7 +146,7 @@ namespace SurveyRoutes.Scene.Templates.Node
             // Scale is a percentage; each step divides by 1.05 and rounds to two places, e.g. 100
             // becomes 95.24. Below 20 the change is refused.
             double scale = Math.Round(SurveyRoutesLegendProperties.SurveyRoutesLegendScale(ParentNode) / ScaleStep, 2);
-            if (scale < 20)
+            if (scale < SurveyRoutesLegendProperties.MinScale)
                 return false;
 
             SurveyRoutesLegendProperties.SetSurveyRoutesLegendScale(ParentNode, scale);
@@ -158,7 +158,7 @@ namespace SurveyRoutes.Scene.Templates.Node
         {
             // Each step multiplies by 1.05, e.g. 100 becomes 105; above 500 the change is refused.
             double scale = Math.Round(SurveyRoutesLegendProperties.SurveyRoutesLegendScale(ParentNode) * ScaleStep, 2);
-            if (scale > 500)
+            if (scale > SurveyRoutesLegendProperties.MaxScale)
                 return false;
 
             SurveyRoutesLegendProperties.SetSurveyRoutesLegendScale(ParentNode, scale);
@@ -207,9 +207,9 @@ namespace SurveyRoutes.Scene.Templates.Node
                         FormattedText name =
                             GenerateFormattedText(ParentNode, SurveyRouteProperties.RouteDisplayName(item));
 
-                        drawing.DrawRectangle(Brushes.Transparent, _borderPen,
+                        drawing.DrawRectangle(Brushes.Transparent, BorderPen,
                                               new Rect(currentX, currentY, iconWidth, rowHeight));
-                        drawing.DrawRectangle(Brushes.Transparent, _borderPen,
+                        drawing.DrawRectangle(Brushes.Transparent, BorderPen,
                                               new Rect(iconWidth + currentX, currentY, itemWidth - iconWidth, rowHeight));
                         drawing.DrawText(name,
                                          new Point(currentX + iconWidth + TextMargin,
@@ -234,8 +234,8 @@ namespace SurveyRoutes.Scene.Templates.Node
         {
             // Same percentage factor as RefreshDrawing, but applied to the 60-unit route width
             // instead of 64.
-            double depotScale = SurveyRoutesLegendProperties.SurveyRoutesLegendScale(ParentNode) / 100;
-            double iconWidth = DefaultSurveyRouteWidth * depotScale;
+            double scale = SurveyRoutesLegendProperties.SurveyRoutesLegendScale(ParentNode) / 100;
+            double iconWidth = DefaultSurveyRouteWidth * scale;
             DrawingGroup sample = new DrawingGroup();
 
             using (DrawingContext drawing = sample.Open())
@@ -244,7 +244,7 @@ namespace SurveyRoutes.Scene.Templates.Node
                 // of the row.
                 TranslateTransform translateTransform = new TranslateTransform
                 {
-                    X = itemX + iconWidth / 2 + IconMargin * depotScale,
+                    X = itemX + iconWidth / 2 + IconMargin * scale,
                     Y = rowY + rowHeight / 2
                 };
                 translateTransform.Freeze();
@@ -276,22 +276,22 @@ namespace SurveyRoutes.Scene.Templates.Node
 
             IList<INode> surveyRoutes = OrderedSurveyRoutes();
 
-            // Despite the name this is items per row: the column count capped by the route count,
-            // and 1 when there are no routes.
-            int rowCount = Math.Min(!surveyRoutes.Any() ? 1 : surveyRoutes.Count,
+            // Items per row: the column count capped by the route count, and 1 when there are no
+            // routes.
+            int columnCount = Math.Min(!surveyRoutes.Any() ? 1 : surveyRoutes.Count,
                                     SurveyRoutesLegendProperties.SurveyRoutesLegendColumnCount(ParentNode));
 
-            foreach (INode s in surveyRoutes)
+            foreach (INode surveyRoute in surveyRoutes)
             {
                 count++;
-                currentRow.Add(s);
+                currentRow.Add(surveyRoute);
 
-                FormattedText name = GenerateFormattedText(ParentNode, SurveyRouteProperties.RouteDisplayName(s));
+                FormattedText name = GenerateFormattedText(ParentNode, SurveyRouteProperties.RouteDisplayName(surveyRoute));
                 itemWidth = Math.Max(itemWidth, name.Width + TextMargin * 2);
 
                 // Closes a row when it is full or at the last route, so the final row may be
                 // shorter.
-                if (count % rowCount == 0 || count == surveyRoutes.Count)
+                if (count % columnCount == 0 || count == surveyRoutes.Count)
                 {
                     itemsByRows.Add(currentRow);
                     currentRow = new List<INode>();
@@ -301,14 +301,14 @@ namespace SurveyRoutes.Scene.Templates.Node
             // itemWidth covers the widest name; adding iconWidth gives the full cell, e.g. icon 64
             // and name 100 give 164.
             double finalItemWidth = iconWidth + itemWidth;
-            rowWidth = Math.Max(rowWidth, finalItemWidth * rowCount);
+            rowWidth = Math.Max(rowWidth, finalItemWidth * columnCount);
 
             // When the title is wider than all cells, cells are widened evenly, e.g. title 500
             // with 3 cells of 164 gives 166.67 each.
-            if (finalItemWidth * rowCount < rowWidth && rowCount > 0)
+            if (finalItemWidth * columnCount < rowWidth && columnCount > 0)
             {
-                finalItemWidth = Math.Round(rowWidth / rowCount, 2);
-                rowWidth = finalItemWidth * rowCount;
+                finalItemWidth = Math.Round(rowWidth / columnCount, 2);
+                rowWidth = finalItemWidth * columnCount;
             }
 
             return (itemsByRows, finalItemWidth, rowWidth);
@@ -362,7 +362,7 @@ namespace SurveyRoutes.Scene.Templates.Node
                 ? string.Empty
                 : text;
 
-            FormattedText displayName = RenderCache.FormattedText(
+            return RenderCache.FormattedText(
                 displayText,
                 displayFont,
                 displayFontSize,
@@ -370,8 +370,6 @@ namespace SurveyRoutes.Scene.Templates.Node
                 maxTextWidth,
                 double.MaxValue,
                 TextAlignment.Left);
-
-            return displayName;
         }
 
         public override Guid? DisplayModeId => DisplayLegendModeId;

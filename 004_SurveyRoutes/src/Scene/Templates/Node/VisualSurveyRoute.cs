@@ -181,7 +181,7 @@ namespace SurveyRoutes.Scene.Templates.Node
                     dc.DrawEllipse(Brushes.White, null, _zeroPoint, rad, rad);
                     double newRad = rad;
                     var brush = RenderCache.SolidColorBrush(borderColor, opacity);
-                    var pen = RenderCache.Pen(brush, 2);
+                    var pen = RenderCache.Pen(brush, OuterBorderThickness);
 
                     // Отрисовка границ
                     for (int i = 0; i < borderCount; i++)
