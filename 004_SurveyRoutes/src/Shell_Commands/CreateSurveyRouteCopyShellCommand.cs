@@ -81,8 +81,8 @@ namespace SurveyRoutes.Shell_Commands
       var surveyRoutes = RibbonSurveyRouteTabVM.SelectedSurveyRoutes()?.ToArray();
       if (surveyRoutes != null && surveyRoutes.Any())
       {
-        foreach (INode surveyRouteTemp in surveyRoutes)
-          CopyOneSurveyRoute(surveyRouteTemp);
+        foreach (INode selectedSurveyRoute in surveyRoutes)
+          CopyOneSurveyRoute(selectedSurveyRoute);
       }
       base.Execute(args);
     }

@@ -104,9 +104,9 @@ namespace SurveyRoutes.Shell_Commands
     /// <summary>
     /// Обработчик события "После выполнения команды"
     /// </summary>
-    /// <param name="a">Источник вызова</param>
-    /// <param name="args">Параметры</param>
-    private void AfterExecutionHandler(object a, EventArgs args)
+    /// <param name="sender">Источник вызова</param>
+    /// <param name="e">Параметры</param>
+    private void AfterExecutionHandler(object sender, EventArgs e)
     {
       IoC.Scene.RaiseVisualObjectChanged(_changedSurveyRoutes);
     }

@@ -12,7 +12,7 @@ namespace SurveyRoutes.Shell_Commands
   internal class RemoveSurveyRouteShellCommand : ShellCommandBase
   {
     /// <summary>
-    /// Kept in a field so the handlers refresh this route on undo as well.
+    /// The route of the current run; each undo step keeps its own (see Execute).
     /// </summary>
     private INode _surveyRoute;
 

@@ -72,7 +72,7 @@ namespace SurveyRoutes.UI.Panel
             IoC.Scene.DisableDisplayMode(ShowSelectedSurveyRouteMode.ModeId, false);
         }
 
-        private void ReloadScene(object o, SceneReloadedArgs e)
+        private void ReloadScene(object sender, SceneReloadedArgs e)
         {
             ViewModel?.Update();
         }

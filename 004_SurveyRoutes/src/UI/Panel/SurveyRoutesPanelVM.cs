@@ -44,16 +44,16 @@ namespace SurveyRoutes.UI.Panel
         /// <summary>
         /// When several rows are selected, the last one in list order wins.
         /// </summary>
-        public SurveyRouteVM? SelectedSection
+        public SurveyRouteVM? SelectedSurveyRoute
         {
             get
             {
                 SurveyRouteVM? selected = null;
-                foreach (var section in _surveyRoutes)
+                foreach (var row in _surveyRoutes)
                 {
-                    if (section.IsSelected)
+                    if (row.IsSelected)
                     {
-                        selected = section;
+                        selected = row;
                     }
                 }
 
@@ -147,7 +147,7 @@ namespace SurveyRoutes.UI.Panel
         /// </summary>
         public void AddIfNeeded(INode surveyRoute)
         {
-            var vm = _surveyRoutes.FirstOrDefault(vm => vm.SurveyRoute.Id == surveyRoute.Id);
+            var vm = _surveyRoutes.FirstOrDefault(row => row.SurveyRoute.Id == surveyRoute.Id);
 
             if (vm == null)
             {
@@ -157,7 +157,7 @@ namespace SurveyRoutes.UI.Panel
 
         public void RemoveIfNeeded(INode surveyRoute)
         {
-            var vm = _surveyRoutes.FirstOrDefault(vm => vm.SurveyRoute.Id == surveyRoute.Id);
+            var vm = _surveyRoutes.FirstOrDefault(row => row.SurveyRoute.Id == surveyRoute.Id);
 
             if (vm != null)
             {
@@ -167,18 +167,18 @@ namespace SurveyRoutes.UI.Panel
 
         public void RefreshIfNeeded(INode surveyRoute)
         {
-            var vm = _surveyRoutes.FirstOrDefault(vm => vm.SurveyRoute.Id == surveyRoute.Id);
+            var vm = _surveyRoutes.FirstOrDefault(row => row.SurveyRoute.Id == surveyRoute.Id);
             vm?.Refresh();
         }
 
         /// <summary>
-        /// Only the row found by SelectedSection is cleared. Any other selected rows stay selected.
+        /// Only the row found by SelectedSurveyRoute is cleared. Any other selected rows stay selected.
         /// </summary>
         internal void UnselectedAll()
         {
-            if (SelectedSection != null)
+            if (SelectedSurveyRoute != null)
             {
-                SelectedSection.IsSelected = false;
+                SelectedSurveyRoute.IsSelected = false;
             }
         }
 

@@ -89,17 +89,17 @@ namespace SurveyRoutes.UI.Properties
                 _tbName.Text = MultiValueStr;
             // Neither radio button is checked when border types differ, so Save leaves border type
             // alone.
-            bool uv = false, lv = false;
+            bool isDual = false, isSingle = false;
             if (_editedNodes.All(n => n.BorderType() == _editedNode.BorderType()))
             {
                 if (_editedNode.BorderType() == SurveyRouteBorderTypes.Dual)
-                    uv = true;
+                    isDual = true;
                 else if (_editedNode.BorderType() == SurveyRouteBorderTypes.Single)
-                    lv = true;
+                    isSingle = true;
             }
 
-            _rbDual.IsChecked = uv;
-            _rbSingle.IsChecked = lv;
+            _rbDual.IsChecked = isDual;
+            _rbSingle.IsChecked = isSingle;
 
             // Transparent doubles as the "mixed" marker, so a node whose real colour is
             // Transparent cannot be set to it from here.

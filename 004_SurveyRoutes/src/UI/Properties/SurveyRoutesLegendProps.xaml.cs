@@ -75,7 +75,7 @@ namespace SurveyRoutes.UI.Properties
             // The visualObject argument is ignored: every applicable node in the scene selection
             // is edited, so one panel serves a multi-selection.
             _editNodes.Clear();
-            _editNodes.AddRange(_selectedLegends);
+            _editNodes.AddRange(SelectedLegends);
 
             // Controls show only the first legend's values; on an empty selection they keep
             // whatever they showed before.
@@ -100,14 +100,14 @@ namespace SurveyRoutes.UI.Properties
 
             _titleText.Text = firstNode.SurveyRoutesLegendTitleText();
 
-            _itemColomnCount.SelectedValue = firstNode.SurveyRoutesLegendColumnCount();
+            _itemColumnCount.SelectedValue = firstNode.SurveyRoutesLegendColumnCount();
             _itemTextMaxLength.SelectedValue = firstNode.SurveyRoutesLegendTextMaxLength();
             _itemScale.SelectedValue = firstNode.SurveyRoutesLegendScale();
 
             _borderIsVisible.IsChecked = firstNode.SurveyRoutesLegendBorderIsVisible();
         }
 
-        private IEnumerable<INode> _selectedLegends
+        private IEnumerable<INode> SelectedLegends
         {
             // Filtering by IsApplicable before Cast is what keeps Cast from throwing on selected
             // objects that are not nodes.
@@ -137,8 +137,8 @@ namespace SurveyRoutes.UI.Properties
             {
                 // Nodes whose template is not a SurveyRoutesLegend are skipped entirely, including
                 // the redraw.
-                var legendNode = selectedNode.Template as SurveyRoutesLegend;
-                if (legendNode == null)
+                var legendTemplate = selectedNode.Template as SurveyRoutesLegend;
+                if (legendTemplate == null)
                     continue;
 
                 // An empty family name means nothing was chosen; it is never written.
@@ -181,8 +181,8 @@ namespace SurveyRoutes.UI.Properties
 
                 // The entered value is cast to int, so a fractional column count is truncated,
                 // e.g. 2.7 becomes 2.
-                if (_itemColomnCount.ReadSelectedValueFromText() != null)
-                    selectedNode.SetSurveyRoutesLegendColumnCount((int)_itemColomnCount.ReadSelectedValueFromText().Value);
+                if (_itemColumnCount.ReadSelectedValueFromText() != null)
+                    selectedNode.SetSurveyRoutesLegendColumnCount((int)_itemColumnCount.ReadSelectedValueFromText().Value);
 
                 if (_itemTextMaxLength.ReadSelectedValueFromText() != null)
                     selectedNode.SetSurveyRoutesLegendTextMaxLength(_itemTextMaxLength.ReadSelectedValueFromText().Value);
@@ -196,7 +196,7 @@ namespace SurveyRoutes.UI.Properties
                     selectedNode.SetSurveyRoutesLegendBorderIsVisible(_borderIsVisible.IsChecked.Value);
 
                 // Redrawn once per legend, after all of its properties are set.
-                legendNode.RefreshDrawing();
+                legendTemplate.RefreshDrawing();
             }
 
             return null;
@@ -228,7 +228,7 @@ namespace SurveyRoutes.UI.Properties
                 yield return ObjectCaptionsId;
                 yield return ColumnsId;
                 yield return ScaleId;
-                yield return TextMaxLength;
+                yield return TextMaxLengthId;
                 yield return BordersId;
                 yield return HeaderTextId;
 
@@ -263,7 +263,7 @@ namespace SurveyRoutes.UI.Properties
             if (textId == ScaleId)
                 return isEnglish ? "Scale:" : "Масштаб:";
 
-            if (textId == TextMaxLength)
+            if (textId == TextMaxLengthId)
                 return isEnglish ? "Max. text length:" : "Макс. длина текста:";
 
             if (textId == BordersId)
@@ -290,7 +290,7 @@ namespace SurveyRoutes.UI.Properties
         public static readonly Guid ObjectCaptionsId = new Guid("86464124-48bb-4340-83d0-028d7de0c4f2");
         public static readonly Guid ColumnsId = new Guid("a8b75a73-b5f1-4990-83f9-03b9dc017d8a");
         public static readonly Guid ScaleId = new Guid("559d0cba-9359-45d7-911a-b26ac27c4cec");
-        public static readonly Guid TextMaxLength = new Guid("12779642-06e4-41a7-a595-72098ef4a3b7");
+        public static readonly Guid TextMaxLengthId = new Guid("12779642-06e4-41a7-a595-72098ef4a3b7");
         public static readonly Guid BordersId = new Guid("2ae86195-f18d-44c2-867d-6ef413d17f95");
         public static readonly Guid HeaderTextId = new Guid("427334e5-7a19-42cb-ba5a-ddab47f714e9");
 

@@ -104,15 +104,15 @@ namespace SurveyRoutes.UI.Relations
 			get
 			{
 				// Branches touching the start node, excluding this branch itself.
-				var relations = _rib.FromNode.AdjacentRibs.Where(w => !w.Id.Equals(_rib.Id)).Select(s => s.Id).ToList();
+				var fromNodeRibIds = _rib.FromNode.AdjacentRibs.Where(w => !w.Id.Equals(_rib.Id)).Select(s => s.Id).ToList();
 
-				var curPSlist = _rib.ToNode.AdjacentRibs.Where(w => !w.Id.Equals(_rib.Id)).Select(s => s.Id).ToList();
+				var toNodeRibIds = _rib.ToNode.AdjacentRibs.Where(w => !w.Id.Equals(_rib.Id)).Select(s => s.Id).ToList();
 
 				// Visible only when both ends of this branch connect to some other branch of the
 				// route; if either end has no such neighbour, the remove control is hidden.
 				if (
-					!relations.Any(a => SurveyRouteRibs.Select(s => s.Id).Contains(a)) ||
-					!curPSlist.Any(a => SurveyRouteRibs.Select(s => s.Id).Contains(a)))
+					!fromNodeRibIds.Any(a => SurveyRouteRibs.Select(s => s.Id).Contains(a)) ||
+					!toNodeRibIds.Any(a => SurveyRouteRibs.Select(s => s.Id).Contains(a)))
 				{
 					return Visibility.Hidden;
 				}

@@ -21,7 +21,7 @@ namespace SurveyRoutes.UI.Relations.Survey_Route
         /// codes pass IsApplicable.
         /// </summary>
         private const int SurveyRouteCode      = 9674;
-        private const int StripSurveyRouteCode = 9675;
+        private const int SurveyRouteCopyCode  = 9675;
 
         private readonly List<INode> _editedSurveyRoutes = new List<INode>();
         private readonly SmartCollection<RibSurveyRouteRelationVM> _relations = new SmartCollection<RibSurveyRouteRelationVM>();
@@ -66,7 +66,7 @@ namespace SurveyRoutes.UI.Relations.Survey_Route
         public bool IsApplicable(IVisualObject visualObject)
         {
             return visualObject is INode node &&
-                   (node.ItemCode == SurveyRouteCode || node.ItemCode == StripSurveyRouteCode);
+                   (node.ItemCode == SurveyRouteCode || node.ItemCode == SurveyRouteCopyCode);
         }
 
         /// <summary>
@@ -138,12 +138,12 @@ namespace SurveyRoutes.UI.Relations.Survey_Route
             }
         }
 
-        private void AddRelation(RibSurveyRouteRelationVM relationVM, List<IRib> allRibs)
+        private void AddRelation(RibSurveyRouteRelationVM relationVM, List<IRib> routeRibs)
         {
             relationVM.LinkWasDeleted    += OnSurveyRouteLinkDeletion;
             // Subscribing here lets a relation remove itself from the list once its link is
             // deleted.
-            relationVM.SurveyRouteRibs =  allRibs;
+            relationVM.SurveyRouteRibs =  routeRibs;
             _relations.Add(relationVM);
         }
 
@@ -202,8 +202,7 @@ namespace SurveyRoutes.UI.Relations.Survey_Route
             // Set before touching the scene selection so changing the selection does not switch
             // the properties tab away; it is cleared only on unload.
             IoC.Scene.SupressTabChange = true;
-            var scene = IoC.Scene;
-            scene.RemoveSelectedObject(SelectedItemsOnSchema.Select(s => s.Rib).ToArray());
+            IoC.Scene.RemoveSelectedObject(SelectedItemsOnSchema.Select(s => s.Rib).ToArray());
             IoC.Scene.RaiseSelectionChanged();
             SelectedItemsOnSchema = new List<RibSurveyRouteRelationVM>();
         }
@@ -217,7 +216,7 @@ namespace SurveyRoutes.UI.Relations.Survey_Route
                 {
                     // The hover highlight is removed before selecting, since the selection marks
                     // the rib from then on.
-                    item?.UnhighlightRibCommand.Execute(null);
+                    item.UnhighlightRibCommand.Execute(null);
 
                     // Moves the view once per selected item, so with several items the view ends
                     // at the last one.
