@@ -76,7 +76,7 @@ namespace Tests.SurveyRoutes
             var indicator = new SurveyRouteVerticalRibLengthIndicator();
             Assert.False(indicator.IsApplicable);
 
-            SurveyRouteService.Default.EnabledDisplayMode(DisplaySurveyRouteVerticalRibLengthMode.IdValue);
+            SurveyRouteService.Default.EnableDisplayMode(DisplaySurveyRouteVerticalRibLengthMode.IdValue);
             Assert.True(indicator.IsApplicable);
             Assert.Equal("49.2", indicator.ValueStr(route)); // 29.24 + 20
             Assert.Throws<ArgumentNullException>(() => indicator.ValueStr(null));
@@ -91,14 +91,14 @@ namespace Tests.SurveyRoutes
 
             // every mode has its own exclusive token, so switching one on leaves the others on
             foreach (var id in ids)
-                service.EnabledDisplayMode(id);
+                service.EnableDisplayMode(id);
             Assert.All(ids, id => Assert.True(service.HasDisplayModeEnabled(id)));
 
             service.DisableDisplayMode(DisplaySurveyRouteTotalTimeMode.IdValue);
             Assert.Equal(ids.Where(id => id != DisplaySurveyRouteTotalTimeMode.IdValue), ids.Where(service.HasDisplayModeEnabled));
 
             var unknown = Guid.NewGuid(); // an id no mode has is still recorded
-            service.EnabledDisplayMode(unknown);
+            service.EnableDisplayMode(unknown);
             Assert.True(service.HasDisplayModeEnabled(unknown));
         }
     }

@@ -94,11 +94,11 @@ namespace Tests.SurveyRoutes
             var service = SurveyRouteService.Default;
             var scheme = new DataProvider();
 
-            service.EnabledDisplayMode(DisplaySurveyRouteHorizontalRibLengthMode.IdValue);
-            service.EnabledDisplayMode(DisplaySurveyRouteColorMode.IdValue);
+            service.EnableDisplayMode(DisplaySurveyRouteHorizontalRibLengthMode.IdValue);
+            service.EnableDisplayMode(DisplaySurveyRouteColorMode.IdValue);
             IoC.Scene.Save(scheme);
             service.DisableDisplayMode(DisplaySurveyRouteHorizontalRibLengthMode.IdValue);
-            service.EnabledDisplayMode(DisplaySurveyRouteVerticalRibLengthMode.IdValue);
+            service.EnableDisplayMode(DisplaySurveyRouteVerticalRibLengthMode.IdValue);
 
             IoC.Scene.Load(scheme, false);
             Assert.True(service.HasDisplayModeEnabled(DisplaySurveyRouteHorizontalRibLengthMode.IdValue));

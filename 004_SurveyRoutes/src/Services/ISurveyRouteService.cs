@@ -23,7 +23,7 @@ namespace SurveyRoutes.Services
         
         bool HasDisplayModeEnabled(Guid displayModeId);
         
-        void EnabledDisplayMode(Guid displayModeId);
+        void EnableDisplayMode(Guid displayModeId);
         
         void DisableDisplayMode(Guid displayModeId);
     }

@@ -133,7 +133,7 @@ namespace SurveyRoutes.Services
             return _enabledDisplayModes.Contains(displayModeId);
         }
 
-        public void EnabledDisplayMode(Guid displayModeId)
+        public void EnableDisplayMode(Guid displayModeId)
         {
             if (!_enabledDisplayModes.Contains(displayModeId))
             {
@@ -347,7 +347,7 @@ namespace SurveyRoutes.Services
                 {
                     XmlHelper.ReadXmlTag(reader, null, () =>
                     {
-                        // Each displayMode element is re-enabled through EnabledDisplayMode. A
+                        // Each displayMode element is re-enabled through EnableDisplayMode. A
                         // saved mode that is exclusive with a later one can therefore end up
                         // switched off after loading.
                         while (reader.LocalName == DisplayModeXmlNode)
@@ -357,7 +357,7 @@ namespace SurveyRoutes.Services
                                 // The id attribute is read as required, and its value is used
                                 // directly.
                                 var id = XmlHelper.ReadGuidAttribute(reader, IdAttribute, true);
-                                EnabledDisplayMode(id.Value);
+                                EnableDisplayMode(id.Value);
                             }, null);
                         }
                     });

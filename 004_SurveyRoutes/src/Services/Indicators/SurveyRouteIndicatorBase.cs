@@ -16,17 +16,17 @@ namespace SurveyRoutes.Services.Indicators
 	}
 
 	/// <summary>
-	/// Formats the raw value with the display unit of the quantity named by Quantityid.
+	/// Formats the raw value with the display unit of the quantity named by QuantityId.
 	/// </summary>
 	public abstract class SurveyRouteQuantityIndicator : SurveyRouteIndicatorBase
 	{
-		protected abstract Guid Quantityid { get; }
+		protected abstract Guid QuantityId { get; }
 		public override string ValueStr(INode surveyRoute)
 		{
 			if (surveyRoute == null) throw new ArgumentNullException(nameof(surveyRoute));
 
 			// A null Value is passed through to the formatter rather than treated as zero.
-			return IoC.UnitDisplayValueStr(Quantityid, Value(surveyRoute), true, false);
+			return IoC.UnitDisplayValueStr(QuantityId, Value(surveyRoute), true, false);
 		}
 	}
 }

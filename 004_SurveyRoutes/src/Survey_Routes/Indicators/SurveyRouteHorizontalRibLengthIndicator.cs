@@ -27,7 +27,7 @@ namespace SurveyRoutes.Survey_Routes.Indicators
         /// <summary>
         /// Formatted with the rib length quantity, so it shows in the user's length unit.
         /// </summary>
-        protected override Guid Quantityid => RibLengthQuantity.IdValue;
+        protected override Guid QuantityId => RibLengthQuantity.IdValue;
 
         public override bool IsApplicable => SurveyRouteService.Default.HasDisplayModeEnabled(DisplaySurveyRouteHorizontalRibLengthMode.IdValue);
 

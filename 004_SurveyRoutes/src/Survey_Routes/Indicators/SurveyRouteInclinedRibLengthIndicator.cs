@@ -24,7 +24,7 @@ namespace SurveyRoutes.Survey_Routes.Indicators
         /// </summary>
         public override double OrderIndex => 2;
 
-        protected override Guid Quantityid => RibLengthQuantity.IdValue;
+        protected override Guid QuantityId => RibLengthQuantity.IdValue;
 
         public override bool IsApplicable => SurveyRouteService.Default.HasDisplayModeEnabled(DisplaySurveyRouteInclinedRibLengthMode.IdValue);
 

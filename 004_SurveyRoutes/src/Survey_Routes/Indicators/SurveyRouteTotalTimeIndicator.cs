@@ -27,7 +27,7 @@ namespace SurveyRoutes.Survey_Routes.Indicators
         /// <summary>
         /// Formatted with the time quantity, unlike the length columns.
         /// </summary>
-        protected override Guid Quantityid => TimeQuantity.IdValue;
+        protected override Guid QuantityId => TimeQuantity.IdValue;
 
         public override bool IsApplicable => SurveyRouteService.Default.HasDisplayModeEnabled(DisplaySurveyRouteTotalTimeMode.IdValue);
 

@@ -42,7 +42,7 @@ namespace SurveyRoutes.UI.Panel.Display_Modes
             {
                 if (value)
                 {
-                    _service.EnabledDisplayMode(DisplayMode.Id);
+                    _service.EnableDisplayMode(DisplayMode.Id);
                 }
                 else
                 {
