@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.SurveyRoutes
 {
-    // IoC and 004's services are static, so these tests run alone, one at a time.
+    // IoC and the module's services are static, so these tests run alone, one at a time.
     [CollectionDefinition("SurveyRoutes", DisableParallelization = true)]
     public class SurveyRoutesCollection
     {
