@@ -5,7 +5,6 @@ using System.Windows.Input;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Scene;
 using SurveyRoutes.Scene.Commands.Add;
-using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.Shell_Commands
 {
@@ -71,7 +70,7 @@ namespace SurveyRoutes.Shell_Commands
       // Both main routes (9674) and route copies (9675) can be picked.
       SelectNodeAlgorithm selectAlgorithm = new SelectNodeAlgorithm
       {
-        NodeSelector = node => node.ItemCode == VisualSurveyRoute.CodeValue || node.ItemCode == VisualSurveyRouteCopy.CodeValue
+        NodeSelector = node => node.IsSurveyRouteOrCopy()
       };
       // Runs when the interactive pick ends; cancelling or picking nothing adds no ribs and
       // registers no command.

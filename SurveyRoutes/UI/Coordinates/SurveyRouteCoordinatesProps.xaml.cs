@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using ERP.MineSoftShell.Common;
-using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.UI.Coordinates
 {
@@ -42,7 +41,7 @@ namespace SurveyRoutes.UI.Coordinates
         public override bool IsApplicable(IVisualObject visualObject)
         {
             // Only nodes with item code 9674 or 9675 get this tab.
-            return visualObject is INode node && (node.ItemCode == VisualSurveyRoute.CodeValue || node.ItemCode == VisualSurveyRouteCopy.CodeValue);
+            return visualObject is INode node && node.IsSurveyRouteOrCopy();
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Xaml;
 using ERP.MineSoftShell.Common;
 using SurveyRoutes.Object_Properties;
-using SurveyRoutes.Scene.Templates.Node;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 // ReSharper disable once CheckNamespace
@@ -46,8 +45,7 @@ namespace SurveyRoutes.UI.Properties
         /// test.
         /// </summary>
         public bool IsApplicable(IVisualObject visualObject) =>
-            visualObject is INode node && (node.ItemCode == VisualSurveyRoute.CodeValue ||
-                                           node.ItemCode == VisualSurveyRouteCopy.CodeValue);
+            visualObject is INode node && node.IsSurveyRouteOrCopy();
 
         private readonly List<INode> _editedNodes = new List<INode>();
 

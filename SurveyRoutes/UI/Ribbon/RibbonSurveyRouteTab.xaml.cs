@@ -3,7 +3,6 @@ using Fluent;
 using SurveyRoutes.Shell_Commands;
 using SurveyRoutes.Object_Properties;
 using System;
-using SurveyRoutes.Scene.Templates.Node;
 
 namespace SurveyRoutes.UI.Ribbon
 {
@@ -34,7 +33,7 @@ namespace SurveyRoutes.UI.Ribbon
             if (!IoC.Scene.HasDisplayModeEnabled(EditModeId)) return false;
             // These two codes are the same pair SelectedSurveyRoute and SelectedSurveyRoutes test,
             // so all three places must change together.
-            return selectedObject is INode node && (node.ItemCode == VisualSurveyRoute.CodeValue || node.ItemCode == VisualSurveyRouteCopy.CodeValue);
+            return selectedObject is INode node && node.IsSurveyRouteOrCopy();
         }
     }
 }

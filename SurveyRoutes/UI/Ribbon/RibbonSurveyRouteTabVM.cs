@@ -62,7 +62,7 @@ namespace SurveyRoutes.UI.Ribbon
         /// SurveyRouteProperties.Main returns for it. Any other selection gives null.
         /// </summary>
         public static INode SelectedSurveyRoute()
-            => IoC.Scene.LastSelected is INode n && (n.ItemCode == VisualSurveyRoute.CodeValue || n.ItemCode == VisualSurveyRouteCopy.CodeValue) ? SurveyRouteProperties.Main(n) : null;
+            => IoC.Scene.LastSelected is INode n && n.IsSurveyRouteOrCopy() ? SurveyRouteProperties.Main(n) : null;
 
         /// <summary>
         /// Returns every selected node with route code 9674 or 9675, without resolving copies to
